@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class FileReadingTest : MonoBehaviour
+{
+	void Start ()
+	{
+		
+	}
+
+	void Update ()
+	{
+		
+	}
+}
