@@ -1,5 +1,4 @@
 using UnityEngine;
-using ALRITRA.Engine.Tutorial;
 
 public class BasePylon : SpawnObject
 {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using ALRITRA.Engine.Animation;
 
 /// <summary>
 /// Enemy that tracks the player's position and dart towards it in a straight line.

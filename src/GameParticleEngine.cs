@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using ALRITRA.Engine.Animation;
 using ALRITRA.Engine.Audio;
-using ALRITRA.Engine.Render;
 using ALRITRA.Engine.Assets;
 
 /// <summary>

@@ -1,4 +1,5 @@
 using UnityEngine;
+using ALRITRA.Engine.Animation;
 
 /// <summary>
 /// Ground enemy standard class

@@ -1,6 +1,5 @@
 using UnityEngine;
 using ALRITRA.Engine.Player;
-using ALRITRA.Engine.Player.Stats;
 
 public class HideRollBusiness : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using ALRITRA.Engine.Communications;
 using ALRITRA.Engine.Gfx;
 using ALRITRA.Engine.Player;
-using ALRITRA.Engine.Logging;
 
 public class IAPTestBUtton : MonoBehaviour {
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using ALRITRA.Engine.Player;
-using ALRITRA.Engine.Player.Stats;
+using StatIDs = ALRITRA.Engine.Player.Stats.StatIDs;
 using ALRITRA.Engine.Gfx;
 
 

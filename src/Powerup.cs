@@ -1,6 +1,5 @@
 using UnityEngine;
 using ALRITRA.Engine.Player;
-using ALRITRA.Engine.Tutorial;
 /// <summary>
 /// Base for each power-up. Concrete types set up, start and stop their own effect, and
 /// durationCounter is theirs to run.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ALRITRA.Engine.Tutorial;
 
 [System.Serializable]
 public class PowerupManager : MonoBehaviour

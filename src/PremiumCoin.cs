@@ -1,6 +1,5 @@
 using UnityEngine;
 using ALRITRA.Engine.Player;
-using ALRITRA.Engine.Tutorial;
 using ALRITRA.Engine.Audio;
 
 [System.Serializable]

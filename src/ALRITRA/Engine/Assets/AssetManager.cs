@@ -219,6 +219,16 @@ namespace ALRITRA.Engine.Assets
 						addFrameToSequence(PersistentSequences.Explosion, reader, temp[j].name);
 						
 						break;
+					case "POW_AM":
+						
+						if (!persistentSequences.ContainsKey(PersistentSequences.POW_AM))
+						{
+							persistentSequences.Add(PersistentSequences.POW_AM, new Sequence());
+						}
+						
+						addFrameToSequence(PersistentSequences.POW_AM, reader, temp[j].name);
+						
+						break;
 
 					case "Magnet":
 						
@@ -558,6 +568,7 @@ namespace ALRITRA.Engine.Assets
 			CrashRun		=	14,
 			CrashStart		=	15,
 			CrashFX			=	16,
+			POW_AM			=	17,
 		}
 		
 		/// <summary>

@@ -5,10 +5,7 @@ using ALRITRA;
 using ALRITRA.Engine;
 using ALRITRA.Engine.Communications;
 using ALRITRA.Engine.Gfx;
-using ALRITRA.Engine.Logging;
-using ALRITRA.Engine.Parsing;
 using ALRITRA.Engine.Player;
-using ALRITRA.Engine.AntiPiracy;
 
 namespace ALRITRA.Engine.Communications
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using ALRITRA.Engine.Gfx;
 using ALRITRA.Engine.Player;
-using ALRITRA.Engine.Player.Stats;
+using StatIDs = ALRITRA.Engine.Player.Stats.StatIDs;
 
 namespace ALRITRA.Engine.Gfx
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using ALRITRA.Engine.Player;
-using ALRITRA.Engine.Logging;
 using ALRITRA.Engine.Gfx;
-using ALRITRA.Engine.Backend;
 
 namespace ALRITRA.Engine.Gfx
 {

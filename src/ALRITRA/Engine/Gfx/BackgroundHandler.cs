@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-using ALRITRA.Utility;
 using ALRITRA.Engine.Localization;
 
 namespace ALRITRA.Engine.Gfx

@@ -5,7 +5,6 @@ using UnityEngine;
 
 using ALRITRA.Engine.Player;
 using ALRITRA.Engine.Audio;
-using ALRITRA.Engine.Log;
 
 using Debug = UnityEngine.Debug;
 

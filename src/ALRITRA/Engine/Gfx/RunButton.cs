@@ -4,7 +4,6 @@ using ALRITRA.Engine;
 using System;
 using ALRITRA.Engine.Player;
 using ALRITRA.Engine.Localization;
-using ALRITRA.Engine.Game;
 
 namespace ALRITRA.Engine.Gfx
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using ALRITRA.Engine;
 using ALRITRA.Engine.Player;
-using ALRITRA.Engine.Stars;
 
 namespace ALRITRA.Engine.Gfx
 {

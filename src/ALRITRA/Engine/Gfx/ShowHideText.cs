@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
 using ALRITRA.Engine.Player;
-using ALRITRA.Engine.Performance;
-using ALRITRA.Monitoring;
-using ALRITRA.Engine.Player.Stats;
 
 namespace ALRITRA.Engine.Gfx
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using ALRITRA.Engine.Player.Stats;
+using StatIDs = ALRITRA.Engine.Player.Stats.StatIDs;
 using ALRITRA.Engine.Player;
 using ALRITRA.Engine;
 

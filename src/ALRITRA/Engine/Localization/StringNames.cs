@@ -48,6 +48,8 @@ namespace ALRITRA.Engine.Localization
 
         Stay20CM1 = 38,
         Stay20CM2 = 39,
-        Text1 = 40
+        Text1 = 40,
+        MISCPRIZE = 41,
+        END = 42
     }
 }

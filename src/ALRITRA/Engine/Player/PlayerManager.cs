@@ -141,6 +141,11 @@ namespace ALRITRA.Engine.Player
             scannedCoins.UnlockQRCoin(coinType);
         }
 
+        public ScannedCoins GetScannedCoins()
+        {
+            return scannedCoins;
+        }
+
         public void Save()
         {
             memoryCard.Save(characterStats, inventory, settings, selectedCharacter, highScore, scannedCoins);
