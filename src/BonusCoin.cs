@@ -61,6 +61,7 @@ public class BonusCoin : Coin
     // Adds 24 on top of the one already counted by Coin.OnCollected, so a bonus coin is worth 25
     // in all.
     IncrementSoftValue(24);
+    IncrementBonusCollectedAmount();
   }
 
   protected override void Tick()

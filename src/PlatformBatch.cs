@@ -332,9 +332,9 @@ public class PlatformBatch
 		if (platform != null)
 		{
 			platform.InitSize(0.33333334f, 5.3333335f, 0.33333334f, 5.3333335f);
+			Vector3 pos3 = platform.GetTopCoinOffset(Platform.TopOffsetSide.Left) + new Vector3(0.9f, 0f, 0f);
+			instance.SpawnMagnetPowerupPickup(pos3);
 		}
-		Vector3 pos3 = platform.GetTopCoinOffset(Platform.TopOffsetSide.Left) + new Vector3(0.9f, 0f, 0f);
-		instance.SpawnMagnetPowerupPickup(pos3);
 		// Back down to pos.y and a further 0.5 ahead, so the lower platform starts 1.3 past pos.
 		pos2.y += -0.75f;
 		pos2.x += 0.5f;

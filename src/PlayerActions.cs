@@ -836,7 +836,10 @@ public class PlayerActions : MonoBehaviour
 		// put temp collected into main collected coins pool.
 		SpawnManager.tempCollAmt = Coin.getTempCollectAmount();
 		PlayerManager.Instance.GetInventory().AwardCurrency(Inventory.Currencies.Standard, Coin.getTempCollectAmount());
-		Coin.ResetCollectAmount();
+		if( Coin.GetUnspentBonusCoinsCount() > 0 )
+			ALRITRA.Engine.Gfx.ScreenManager.Instance.ShowBonusGame();
+		else
+			Coin.ResetCollectAmount();
 		
 		trashedLogo.transform.localScale = originalScale;
 		trashedLogo.SetActive(true);

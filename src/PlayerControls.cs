@@ -258,13 +258,13 @@ public class PlayerControls : MonoBehaviour
 			
 			// Once the held time reaches the limit, the next frame moves to ShouldRelease and ends
 			// the jump.
-			if (_jumpHeldTime < JumpHoldTime)
+			if (_jumpHeldTime < jumpHoldTime)
 			{
 				_jumpHeldTime += Time.deltaTime;
-				// Clamped so GetJumpHoldT never goes above 1.
-				if (_jumpHeldTime	> JumpHoldTime) 
+				// Clamped to the hold time the character's stats allow.
+				if (_jumpHeldTime	> jumpHoldTime) 
 				{ 
-					_jumpHeldTime 	= JumpHoldTime; 
+					_jumpHeldTime 	= jumpHoldTime; 
 				}
 
  				_player.HoldJump(GetJumpHoldT());

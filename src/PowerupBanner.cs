@@ -83,6 +83,22 @@ public class PowerupBanner : MonoBehaviour
 
 	public void Show(PowerupIcon powerupIcon)
 	{
+		Init();
+		
+		// The text is left switched off at load, until a language is there to render.
+		textRenderer.enabled = true;
+		textRenderer.gameObject.SetActive(true);
+		ChangeIcon(powerupIcon);
+		
+		background.renderer.enabled = true;
+		banner.renderer.enabled = true;
+		activeIcon.renderer.enabled = true;
+		
+		showing = true;
+		// Setting showCtr to REVEAL_TIME starts the reveal, which runs from zero up to full
+		// visibility.
+		showCtr = REVEAL_TIME;
+		showingTime = 0;
 	}
 	
 	public void Hide()

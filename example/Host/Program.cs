@@ -106,7 +106,7 @@ public static class Program
 		foreach (GameObject go in Runtime.Objects)
 		{
 			TextRenderer text = go.GetComponent<TextRenderer>();
-			if (text != null && text.enabled && text.gameObject.activeInHierarchy && (int)pen.GetValue(text) > 0)
+			if (text != null && text.enabled && Runtime.IsActive(text.gameObject) && (int)pen.GetValue(text) > 0)
 				Console.WriteLine("text: " + LocalizationManager.Instance.GetLocalizedString(text.ThisRenderersText) + text.additionalText);
 		}
 	}

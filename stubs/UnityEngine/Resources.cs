@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: Resources, read from the Resources folder beside the build output.
-// .json is a prefab (an asset, not live), .png a Texture2D, .mat a blank Material, .wav an AudioClip,
-// .txt and .bytes a TextAsset.
+// .json is a prefab (an asset, not live), .png a Texture2D, .mat a blank Material (a line
+// "mainTexture: <Resources path>" gives it that texture), .wav an AudioClip, .txt and .bytes a TextAsset.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -57,7 +57,10 @@ namespace UnityEngine
                     asset = new Texture2D { name = name, w = BigEndian(png, 16), h = BigEndian(png, 20) };
                     break;
                 case ".mat":
-                    asset = new Material(name);
+                    var material = new Material(name);
+                    foreach (var line in File.ReadAllLines(file))
+                        if (line.StartsWith("mainTexture:")) material.mainTexture = Load(line.Substring(12).Trim()) as Texture;
+                    asset = material;
                     break;
                 case ".wav":
                     asset = new AudioClip { name = name, clipLength = WavLength(File.ReadAllBytes(file)) };

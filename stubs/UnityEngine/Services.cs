@@ -142,7 +142,6 @@ namespace UnityEngine
         public void Play()
         {
             playing = clipValue != null;
-            if (playing && !loopValue) lastSound = clipValue.name;
         }
 
         public void Stop() => playing = false;

@@ -34,6 +34,8 @@ namespace UnityEngine.StandIn
 
         public static GameObject Find(string nameOrPath, bool activeOnly = true) => Engine.Find(nameOrPath, activeOnly);
 
+        public static bool IsActive(GameObject go) => go && go.activeInHierarchy;
+
         // Taps the object as a finger would: OnMouseDown then OnMouseUp if its collider is enabled, then one frame.
         public static bool Click(GameObject go)
         {

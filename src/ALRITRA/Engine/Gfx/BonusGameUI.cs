@@ -8,7 +8,7 @@ namespace ALRITRA.Engine.Gfx
 {
     /// <summary>
     /// Runs the single-shot bonus game: pays barrel awards in standard currency, pans the camera
-    /// after the ball, then exits.
+    /// after the ball, and exits once no unspent bonus coins remain.
     /// </summary>
     public class BonusGameUI : MonoBehaviour, BonusGameListener
     {
@@ -57,7 +57,7 @@ namespace ALRITRA.Engine.Gfx
         }
 
         /// <summary>
-        /// Firing is turned off after each shot, so a game is a single shot.
+        /// Firing is turned off after each shot until the award has been shown.
         /// </summary>
         void BonusGameListener.OnGunFired(BonusGame.BonusGame bonusGame, Vector3 muzzle)
         {
@@ -107,13 +107,14 @@ namespace ALRITRA.Engine.Gfx
             ScreenManager.Instance.HideBonusGame();
             ScreenManager.Instance.SwitchScreens(ScreenManager.UIScreen.CharSelect);
             ScreenManager.Instance.ChangeTopCurrencyBar(false);
+            Coin.ResetCollectAmount();
 
             Audio.AudioManager.Instance.PlaySound(Audio.AudioManager.SoundFiles.SFX_MenuBCK);
         }
 
         /// <summary>
-        /// While an award is showing the camera is frozen, and when the timer runs out the game
-        /// exits.
+        /// While an award is showing the camera is frozen, and when the timer runs out the gun is
+        /// enabled again, or the game exits if no unspent bonus coins remain.
         /// </summary>
         public void Update()
         {
@@ -218,7 +219,8 @@ namespace ALRITRA.Engine.Gfx
 
         private void ProcessNextCoinState()
         {
-            ExitBonusGame();
+            if (!UpdateGunFiringEnabledState())
+                ExitBonusGame();
         }
     }
 }

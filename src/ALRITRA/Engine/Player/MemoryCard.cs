@@ -11,7 +11,7 @@ namespace ALRITRA.Engine.Player
     class MemoryCard
     {
         string savePath;
-        public MemoryCard(CharacterStats characterStats, Inventory inventory, Settings settings, CharacterStats.CharacterIDs selectedCharacter, long highscore, ScannedCoins scannedCoins)
+        public MemoryCard(CharacterStats characterStats, Inventory inventory, Settings settings, ref CharacterStats.CharacterIDs selectedCharacter, ref long highscore, ScannedCoins scannedCoins)
         {
             savePath = UnityEngine.Application.persistentDataPath + "/SaveDataV7.dat";
             // A missing file is first replaced by the defaults, so Load always finds a file.
@@ -20,9 +20,9 @@ namespace ALRITRA.Engine.Player
 
                 createDefaultSave();
             }
-            // selectedCharacter and highscore are passed by value, so what Load reads into them
-            // never reaches the caller.
-            Load(characterStats, inventory, settings, selectedCharacter, highscore, scannedCoins);
+            // selectedCharacter and highscore are passed by reference, so what Load reads into
+            // them reaches the caller.
+            Load(characterStats, inventory, settings, ref selectedCharacter, ref highscore, scannedCoins);
 
         }
 
@@ -88,7 +88,7 @@ namespace ALRITRA.Engine.Player
             }
         }
 
-        public void Load(CharacterStats characterStats, Inventory inventory, Settings settings, CharacterStats.CharacterIDs selectedCharacter, long highscore, ScannedCoins scannedCoins)
+        public void Load(CharacterStats characterStats, Inventory inventory, Settings settings, ref CharacterStats.CharacterIDs selectedCharacter, ref long highscore, ScannedCoins scannedCoins)
         {
             // Any field read out of order or past the end throws, so the layout must match Save
             // exactly.

@@ -33,9 +33,9 @@ namespace ALRITRA.Engine.Player
             settings = new Settings();
             scannedCoins = new ScannedCoins();
 
-            // selectedCharacter and highScore are value types, so the card receives copies of
-            // their current values. Save passes the live values again.
-            memoryCard = new MemoryCard(characterStats, inventory, settings, selectedCharacter, highScore, scannedCoins);
+            // selectedCharacter and highScore are passed by reference, so the card loads the saved
+            // values into them. Save passes the live values again.
+            memoryCard = new MemoryCard(characterStats, inventory, settings, ref selectedCharacter, ref highScore, scannedCoins);
         }
         
         public static PlayerManager Instance
