@@ -111,6 +111,12 @@ public class DistanceTracker : MonoBehaviour
   
   public void ResetTracker()
   {
+    // A new session starts its characters' distances afresh.
+    if (characterDistances != null)
+    {
+      characterDistances.Clear();
+    }
+    currentDistancePegIndex = 0;
   }
 
   public int GetCurrentTickerDistance()

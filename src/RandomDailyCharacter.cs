@@ -13,6 +13,7 @@ public class RandomDailyCharacter : MonoBehaviour
 
 	private void OnEnable()
 	{
+		ChooseRandomCharacter();
 	}
 
 	/// <summary>

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Social API: a plain local stand-in for the sign-in/achievements service.
-// Progress is kept in memory; every report succeeds.
+// Progress is kept in memory; every report succeeds. Reports and loads are logged.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,9 +34,14 @@ namespace UnityEngine
             var a = achievements.FirstOrDefault(x => x.id == achievementID);
             if (a == null) achievements.Add(a = new Achievement { id = achievementID });
             a.progress = progress;
+            StandIn.Runtime.Log("social: reported " + achievementID + " " + progress + "%");
             callback?.Invoke(true);
         }
 
-        public static void LoadAchievements(Action<IAchievement[]> callback) => callback?.Invoke(achievements.ToArray<IAchievement>());
+        public static void LoadAchievements(Action<IAchievement[]> callback)
+        {
+            StandIn.Runtime.Log("social: loaded " + achievements.Count + " achievements");
+            callback?.Invoke(achievements.ToArray<IAchievement>());
+        }
     }
 }

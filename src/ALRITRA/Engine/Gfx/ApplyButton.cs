@@ -49,7 +49,7 @@ namespace ALRITRA.Engine.Gfx
 			
 			BuyStat();
 
-			OnResetApplyPress();
+			ResetApplyWasPressed();
             ResetPress();
 		}
 

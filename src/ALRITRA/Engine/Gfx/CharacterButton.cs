@@ -168,6 +168,7 @@ namespace ALRITRA.Engine.Gfx
             {
                 PlayerActions.Instance.SetCharacter(this.thisCharacterID);
                 ScreenManager.Instance.SwitchScreens(ScreenManager.UIScreen.LevelUp);
+                ScreenManager.Instance.ShowBuyScanCharacter();
 
                 // disable stat boosting after using it on shop
                 TempStatBooster.Instance.IsBoosting = false;

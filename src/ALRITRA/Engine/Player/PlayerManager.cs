@@ -32,6 +32,7 @@ namespace ALRITRA.Engine.Player
             inventory = new Inventory();
             settings = new Settings();
             scannedCoins = new ScannedCoins();
+            achievements = new Achievements();
 
             // selectedCharacter and highScore are passed by reference, so the card loads the saved
             // values into them. Save passes the live values again.

@@ -1,0 +1,114 @@
+// Issue 9: the store, the ad rule and achievements through the real components. The billing stand-in
+// answers unpaid unless the test pays; the ad and Social stand-ins only record what was asked.
+using System.Collections.Generic;
+using System.Linq;
+using ALRITRA.Engine.Gfx;
+using ALRITRA.Engine.Player;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using UnityEngine.StandIn;
+using Xunit;
+using static ALRITRA.Engine.Player.Inventory;
+
+namespace Game.Tests
+{
+	public class StoreTests
+	{
+		static int Balance(Currencies currency) => PlayerManager.Instance.GetInventory().GetBalance(currency);
+
+		static List<string> Log(string prefix) => Runtime.TakeLog().Where(line => line.StartsWith(prefix)).ToList();
+
+		static void Buy(string product, bool paid)
+		{
+			if (paid)
+				SoltabexIAP.SucceedNextPurchase();
+			SoltabexIAP.PurchaseItem(SoltabexIAP.Products[product], 1);
+		}
+
+		static void OpenShop(ScreenManager.UIScreen shop)
+		{
+			ScreenManager.Instance.SwitchScreens(shop);
+			Runtime.Frame();
+		}
+
+		// Store start and buying
+
+		[Fact]
+		public void ShopTestButtons_BuyTheirOwnItems_AndUnpaidPurchasesGiveNothing()
+		{
+			GameSession.Start();
+			OpenShop(ScreenManager.UIScreen.BuySoftCoins);
+			Runtime.TakeLog();
+			GameSession.Click("TestItem1");
+			GameSession.Click("TestItem3");
+			Buy("tp_supreme_pc_release", false);
+			Buy("tp_supreme_sc_release", false);
+			Buy("tp_remove_ads_release", false);
+
+			Assert.Equal(new[] { "test_item_1", "test_item_3", "tp_supreme_pc_release", "tp_supreme_sc_release", "tp_remove_ads_release" }
+				.Select(id => "store: " + id + " x1 failed (unpaid)"), Log("store:"));
+			Assert.Equal(0, Balance(Currencies.Premium));
+			Assert.Equal(0, Balance(Currencies.Standard));
+			Assert.Equal(0, PlayerPrefs.GetInt("no_ads"));
+		}
+
+		[Fact]
+		public void PaidCoinPacks_PayPremiumForPcAndStandardForSc_AndAreSaved()
+		{
+			string data = GameSession.Start();
+			foreach (string size in new[] { "small", "medium", "larger", "xlarge", "supreme" })
+				foreach (string kind in new[] { "pc", "sc" })
+				{
+					Currencies paid = kind == "pc" ? Currencies.Premium : Currencies.Standard;
+					Currencies other = kind == "pc" ? Currencies.Standard : Currencies.Premium;
+					int before = Balance(paid), otherBefore = Balance(other);
+					Buy("tp_" + size + "_" + kind + "_release", true);
+					Assert.True(Balance(paid) > before, size + " " + kind);
+					Assert.Equal(otherBefore, Balance(other));
+				}
+
+			GameSession.Start(data);
+			Assert.Equal(5 + 45 + 100 + 600 + 1500, Balance(Currencies.Premium));
+			Assert.Equal(665 + 3325 + 6650 + 33250 + 66500, Balance(Currencies.Standard));
+		}
+
+		[Fact]
+		public void PaidRemoveAds_SetsNoAdsForGood_AndPaysNoCoins()
+		{
+			string data = GameSession.Start();
+			Buy("tp_remove_ads_release", true);
+
+			Assert.Equal(1, PlayerPrefs.GetInt("no_ads"));
+			Assert.Equal(0, Balance(Currencies.Premium));
+			Assert.Equal(0, Balance(Currencies.Standard));
+			GameSession.Start(data);
+			Assert.Equal(1, PlayerPrefs.GetInt("no_ads"));
+		}
+
+		// Achievements
+
+		static string[] CompletedOnServer()
+		{
+			IAchievement[] loaded = null;
+			Social.LoadAchievements(achievements => loaded = achievements);
+			return loaded.Where(a => a.completed).Select(a => a.id).OrderBy(id => id).ToArray();
+		}
+
+		[Fact]
+		public void AchievementButtons_ReportThroughSocial_AndTheNextStartSyncsAndReportsThroughAchievements()
+		{
+			GameSession.Start();
+			OpenShop(ScreenManager.UIScreen.BuyPooeyCoins);
+			GameSession.Click("TestAchievement2");
+			Assert.Equal(new[] { "YOUR_ACHIEVEMENT_PREFIX_Ag" }, CompletedOnServer());
+
+			// The game's start on another device with the same account: its Achievements loads the server's.
+			PlayerManager.Instance.Initialize();
+			Achievements achievements = PlayerManager.Instance.GetAchievements();
+			Assert.False(achievements.Achieve(Achievements.AchievementID.OneThousandCoins));
+			Assert.True(achievements.Achieve(Achievements.AchievementID.TenThousandCoins));
+			Assert.False(achievements.Achieve(Achievements.AchievementID.TenThousandCoins));
+			Assert.Equal(new[] { "YOUR_ACHIEVEMENT_PREFIX_Ag", "YOUR_ACHIEVEMENT_PREFIX_Aw" }, CompletedOnServer());
+		}
+	}
+}
