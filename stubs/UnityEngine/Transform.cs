@@ -35,6 +35,8 @@ namespace UnityEngine
             get => parentT;
             set
             {
+                // As Unity, a transform is not made a child of itself or of its own descendant.
+                for (Transform t = value; t != null; t = t.parentT) if (t == this) return;
                 Vector3 pos = position, scale = lossyScale;
                 Quaternion rot = rotation;
                 SetParentRaw(value);

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using ALRITRA.Engine.Audio;
 using ALRITRA.Engine.Gfx;
 using ALRITRA.Engine.Localization;
 using ALRITRA.Engine.Player;
@@ -108,7 +107,7 @@ namespace Game.Tests
 			Click(LevelUp + "ApplyButton");
 			Assert.Equal(2, Level(CharacterIDs.one, StatIDs.Dash));
 			Assert.Equal(0, Wallet.GetBalance(Inventory.Currencies.Standard));
-			Assert.False(Active(LevelUp + "ApplyButton") && GameSession.Find<Collider>(LevelUp + "ApplyButton").enabled);
+			Assert.False(GameSession.Find<Collider>(LevelUp + "ApplyButton").enabled);
 
 			// Too few coins: the soft coin shop opens and nothing is bought.
 			Click(LevelUp + "PowerRoll", LevelUp + "ApplyButton");

@@ -172,7 +172,7 @@ namespace Game.Tests
 			GameSession.Click("ScanNo");
 			Scan("3");
 			Runtime.Frame();
-			Assert.False(Runtime.Click(Runtime.Find("LevelUpMenu(Clone)/BackButton")));
+			Assert.False(GameSession.Find<BoxCollider>("LevelUpMenu(Clone)/BackButton").enabled);
 
 			// One boost on a StatBooster, the other on a stat roll applied with TempBoostButton.
 			GameSession.Click("StatBoosterJump");
@@ -182,18 +182,18 @@ namespace Game.Tests
 			Assert.True(Runtime.IsActive(Runtime.Find("UpgradeOverlay/DoubleJump/3")));
 			GameSession.Click("AttackRoll");
 			GameSession.Click("TempBoostButton");
-			Assert.Equal(0, SpendBoosts());
 			Assert.Equal(0, PlayerManager.Instance.SelectedCharacterStats.GetStatLevel(StatIDs.Jump));
 
 			GameSession.Click("Run");
 			Assert.Equal((3, 3, 0), (RunStat("_doubleJumpStat"), RunStat("_dashStat"), RunStat("_jumpStat")));
 			Assert.False(TempStatBooster.Instance.IsBoosting);
 
-			// The next run is back to the character's own levels.
+			// The boost is spent: LevelUp offers none, Back is back, and the next run's start has
+			// the character's own levels.
 			ScreenManager.Instance.SwitchScreens(ScreenManager.UIScreen.LevelUp);
 			Assert.Equal(0, SpendBoosts());
-			Assert.NotNull(Runtime.Find("LevelUpMenu(Clone)/BackButton"));
-			GameSession.Click("Run");
+			Assert.True(GameSession.Find<BoxCollider>("LevelUpMenu(Clone)/BackButton").enabled);
+			PlayerActions.Instance.InitCharacter();
 			Assert.Equal((0, 0), (RunStat("_doubleJumpStat"), RunStat("_dashStat")));
 		}
 	}

@@ -25,10 +25,12 @@ namespace Game.Tests
 			SoltabexIAP.PurchaseItem(SoltabexIAP.Products[product], 1);
 		}
 
-		static void OpenShop(ScreenManager.UIScreen shop)
+		// From the main menu to character select, whose currency bar opens the shop.
+		static void OpenShop(string buyCoinsButton)
 		{
-			ScreenManager.Instance.SwitchScreens(shop);
-			Runtime.Frame();
+			GameSession.Start(frames: 200);
+			GameSession.Click("PlayButton");
+			GameSession.Click(buyCoinsButton);
 		}
 
 		// Store start and buying
@@ -36,8 +38,8 @@ namespace Game.Tests
 		[Fact]
 		public void ShopTestButtons_BuyTheirOwnItems_AndUnpaidPurchasesGiveNothing()
 		{
-			GameSession.Start();
-			OpenShop(ScreenManager.UIScreen.BuySoftCoins);
+			OpenShop("BuySoftButton");
+			Assert.Equal(ScreenManager.UIScreen.BuySoftCoins, ScreenManager.Instance.CurrentScreen);
 			Runtime.TakeLog();
 			GameSession.Click("TestItem1");
 			GameSession.Click("TestItem3");
@@ -97,8 +99,7 @@ namespace Game.Tests
 		[Fact]
 		public void AchievementButtons_ReportThroughSocial_AndTheNextStartSyncsAndReportsThroughAchievements()
 		{
-			GameSession.Start();
-			OpenShop(ScreenManager.UIScreen.BuyPooeyCoins);
+			OpenShop("BuyHardButton");
 			GameSession.Click("TestAchievement2");
 			Assert.Equal(new[] { "YOUR_ACHIEVEMENT_PREFIX_Ag" }, CompletedOnServer());
 

@@ -26,7 +26,7 @@ namespace ALRITRA.Engine.Gfx
 			for (int i = 0; i < parent.childCount; i++)
 			{
 				CharacterButton button = parent.GetChild(i).GetComponent<CharacterButton>();
-				if (button != null && (button.thisCharacterID == characterID))
+				if (button != null && (all || button.thisCharacterID == characterID))
 				{
 					button.ResetCharacterUse();
 				}
