@@ -836,10 +836,6 @@ public class PlayerActions : MonoBehaviour
 		// put temp collected into main collected coins pool.
 		SpawnManager.tempCollAmt = Coin.getTempCollectAmount();
 		PlayerManager.Instance.GetInventory().AwardCurrency(Inventory.Currencies.Standard, Coin.getTempCollectAmount());
-		if( Coin.GetUnspentBonusCoinsCount() > 0 )
-			ALRITRA.Engine.Gfx.ScreenManager.Instance.ShowBonusGame();
-		else
-			Coin.ResetCollectAmount();
 		
 		trashedLogo.transform.localScale = originalScale;
 		trashedLogo.SetActive(true);
@@ -861,6 +857,11 @@ public class PlayerActions : MonoBehaviour
 		StopSoundPowerupLoop();
 		Resources.UnloadUnusedAssets();
 		AudioManager.Instance.PlaySound(AudioManager.SoundFiles.SFX_PlayerDeath);
+		
+		if( Coin.GetUnspentBonusCoinsCount() > 0 )
+			ALRITRA.Engine.Gfx.ScreenManager.Instance.ShowBonusGame();
+		else
+			Coin.ResetCollectAmount();
 	}
 
 	// ResetPlayer

@@ -230,15 +230,15 @@ public class SpawnManager : MonoBehaviour
 				tempCollAmt = Coin.getTempCollectAmount();
 				PlayerManager.Instance.GetInventory().AwardCurrency(Inventory.Currencies.Standard, Coin.getTempCollectAmount());
 				Coin.ResetCollectAmount();
+				ScreenManager.Instance.DisableScreens();
 
 				if (nextScreen != ScreenManager.UIScreen.Game)
 				{
 					ScreenManager.Instance.ChangeTopCurrencyBar(false);
-					ScreenManager.Instance.SwitchScreens(nextScreen);
 				
 					BackButton.GlobalReturnScreen = BackButton.ReturnScreen.ToCharSelect;
 				
-					GameObject charMenuObject = GameObject.Find("CharMenu(Clone)");
+					GameObject charMenuObject = ScreenManager.Instance.GetScreen(ScreenManager.UIScreen.CharSelect);
 					CharacterScreen charMenu = charMenuObject != null ? charMenuObject.GetComponent<CharacterScreen>() : null;
 					if(charMenu != null)
 					{
@@ -246,16 +246,16 @@ public class SpawnManager : MonoBehaviour
 					}else{
 						Debug.Log("ERROR. CANT FIND CHARSCREEN. SpawnManager.cs");
 					}
+					ScreenManager.Instance.SwitchScreens(nextScreen);
 				}
 
 				// Marks the session as fresh, so a StartGame before NewGame skips character
 				// re-initialisation.
 				freshGame = true;
-				ScreenManager.Instance.DisableScreens();
 				_milestoneTimer = 0;
 				PlayerActions.Instance.DisablePlayer();
-				AudioManager.Instance.PlayBackgroundMusic(AudioManager.SoundFiles.BGM_Main_Menu);
 				AudioManager.Instance.StopSound(AudioManager.SoundFiles.BGM_Run);
+				AudioManager.Instance.PlayBackgroundMusic(AudioManager.SoundFiles.BGM_Main_Menu);
                 // Going straight back to Game rebuilds the session at once: InitSpawnManager runs
                 // NewGame and then StartGame without a countdown.
                 if (nextScreen == ScreenManager.UIScreen.Game)
@@ -275,7 +275,7 @@ public class SpawnManager : MonoBehaviour
                     PopupManager.Instance.DisablePopups();
                     ScreenManager.Instance.TruckZoomOut();
 					TempStatBooster.Instance.ResetStatBoost();
-					GameObject charMenuObject = GameObject.Find("CharMenu(Clone)");
+					GameObject charMenuObject = ScreenManager.Instance.GetScreen(ScreenManager.UIScreen.CharSelect);
 					CharacterScreen charMenu = charMenuObject != null ? charMenuObject.GetComponent<CharacterScreen>() : null;
 					if (charMenu != null)
 					{

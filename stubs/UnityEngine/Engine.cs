@@ -13,6 +13,7 @@ namespace UnityEngine
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Component> components = new List<Component>();
+        internal static readonly List<Camera> cameras = new List<Camera>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<Object> pendingDestroy = new List<Object>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -23,7 +24,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
-            objects.Clear(); components.Clear(); coroutines.Clear(); pendingDestroy.Clear(); log.Clear();
+            objects.Clear(); components.Clear(); cameras.Clear(); coroutines.Clear(); pendingDestroy.Clear(); log.Clear();
             frame = 0; time = 0; fixedAccumulator = 0;
             Time.deltaTime = FrameTime;
         }
@@ -37,7 +38,11 @@ namespace UnityEngine
             foreach (var c in go.components) RegisterComponent(c);
         }
 
-        internal static void RegisterComponent(Component c) => components.Add(c);
+        internal static void RegisterComponent(Component c)
+        {
+            components.Add(c);
+            if (c is Camera camera) cameras.Add(camera);
+        }
 
         // Makes built trees live: registers it, then Awake/OnEnable per component.
         internal static void MakeLive(params GameObject[] roots)

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: plain physics. Rigidbodies fall and move by their velocity; overlapping
-// collider boxes send collision and trigger messages. There is no collision response.
+// collider boxes send collision and trigger messages. The one collision response is Land's below.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -112,9 +112,15 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             var bodies = Engine.components.OfType<Rigidbody>().Where(Live).ToList();
-            foreach (var rb in bodies) rb.Move(dt);
-
             var colliders = Engine.components.OfType<Collider>().Where(c => Live(c) && c.IsEnabled).ToList();
+            foreach (var rb in bodies)
+            {
+                var own = colliders.Where(c => c.attachedRigidbody == rb && !c.trigger).ToList();
+                var bottoms = own.Select(c => c.bounds.min.y).ToList();
+                rb.Move(dt);
+                Land(rb, own, bottoms, colliders);
+            }
+
             var now = new HashSet<(Collider, Collider)>();
             var pairs = new List<(Collider, Collider)>();
             foreach (var rb in bodies.Where(b => b.detectCollisions))
@@ -147,6 +153,27 @@ namespace UnityEngine
                     Tell(b, message, new Collision(a));
                 }
             }
+        }
+
+        // The one response: a body that moved down onto the top of a static, upright collider rests
+        // on it, as Unity's solver keeps it from sinking in. (A tilted collider's box is not its surface.)
+        static void Land(Rigidbody rb, List<Collider> own, List<float> bottoms, List<Collider> colliders)
+        {
+            if ((rb.constraints & RigidbodyConstraints.FreezePositionY) != 0) return;
+            float lift = 0f;
+            for (int i = 0; i < own.Count; i++)
+            {
+                var a = own[i].bounds;
+                foreach (var b in colliders)
+                {
+                    if (b.trigger || b.attachedRigidbody != null) continue;
+                    var r = b.transform.rotation;
+                    if (Math.Abs(r.x) > 1e-4f || Math.Abs(r.y) > 1e-4f || Math.Abs(r.z) > 1e-4f) continue;
+                    var bb = b.bounds;
+                    if (bottoms[i] >= bb.max.y - 1e-4f && a.Intersects(bb)) lift = Math.Max(lift, bb.max.y - a.min.y);
+                }
+            }
+            if (lift > 0f) rb.transform.position = rb.transform.position + new Vector3(0, lift, 0);
         }
 
         // To the collider's object, and to its rigidbody's object where that differs.

@@ -145,7 +145,7 @@ namespace UnityEngine
         public static Camera mainCamera => main;
 
         public static Camera[] allCameras =>
-            Engine.components.OfType<Camera>().Where(c => c.enableSent && !c.destroyed).ToArray();
+            Engine.cameras.Where(c => c.enableSent && !c.destroyed).ToArray();
 
         public Vector3 ViewportToWorldPoint(Vector3 position)
         {

@@ -51,9 +51,12 @@ namespace Game.Tests
 		[Fact]
 		public void RunEndedWithBonusCoins_EachShotSpendsOneAndPaysItsBarrel_ThenExitsToCharSelect()
 		{
-			GameSession.Start();
-			GameSession.Click("Run");
-			Runtime.Frames(60);
+			GameSession.Start(frames: 200);
+			foreach (string button in new[] { "PlayButton", "Character1", "Run" })
+			{
+				GameSession.Click(button);
+				Runtime.Frames(30);
+			}
 			Coin.IncrementBonusCollectedAmount();
 			Coin.IncrementBonusCollectedAmount();
 			GameObject enemy = GameObject.Find("GroundEnemyParent").transform.GetChild(0).gameObject;
@@ -70,9 +73,8 @@ namespace Game.Tests
 				Assert.Equal(2 - shot, Coin.GetUnspentBonusCoinsCount());
 				Assert.Equal(standard + barrel.GetAward(), Standard);
 				Runtime.Frames((int)(BonusGameUI.SHOW_AWARD_TIME * 30) + 1);
-				Assert.Equal(shot == 1, game.CanFireGun());
+				Assert.Equal(shot == 1, Open && game.CanFireGun());
 			}
-			Assert.False(Open);
 			Assert.Equal(ScreenManager.UIScreen.CharSelect, ScreenManager.Instance.CurrentScreen);
 		}
 

@@ -29,14 +29,16 @@ namespace Game.Tests
 			.Where(t => t != null && t.enabled && Runtime.IsActive(t.gameObject) && (int)quadPen.GetValue(t) > 0)
 			.Select(t => LocalizationManager.Instance.GetLocalizedString(t.ThisRenderersText) + t.additionalText).ToList();
 
-		// From a fresh start through the menus into a run with that character, played past its
-		// tutorial and the respawn invincibility.
-		static void StartRun(int character = 1, bool boot = true)
+		static void Boot()
 		{
-			if (boot)
-				GameSession.Start(frames: 200);
-			if (boot)
-				Click("MainMenu(Clone)/PlayButton");
+			GameSession.Start(frames: 200);
+			Click("MainMenu(Clone)/PlayButton");
+		}
+
+		// From character select into a run with that character, played past its tutorial and the
+		// respawn invincibility.
+		static void StartRun(int character = 1)
+		{
 			Click(Chars + character, Run);
 			Frames(() => !SpawnEngine.Instance.TutorialShowing && !Player.IsInvincible && Player.GetTotalDistance() > 0);
 		}
@@ -48,10 +50,14 @@ namespace Game.Tests
 			Assert.True(until());
 		}
 
-		// A ground enemy from its pool on the player: the physics step reports the touch.
+		// A ground enemy from its pool (or the run's own) on the player: the physics step reports the touch.
 		static void Die()
 		{
-			GameSession.Find<ObjectPool>("GroundEnemyParent").Spawn<GroundEnemy>(Player.transform.position);
+			ObjectPool pool = GameSession.Find<ObjectPool>("GroundEnemyParent");
+			GroundEnemy enemy = pool.Spawn<GroundEnemy>() ?? pool.transform.GetChild(0).GetComponent<GroundEnemy>();
+			if (!enemy.IsActive)
+				enemy.Activate();
+			enemy.transform.position += Player.collider.bounds.center - enemy.collider.bounds.center;
 			Runtime.Frame();
 			Assert.True(Player.IsDead);
 		}
@@ -59,12 +65,117 @@ namespace Game.Tests
 		static void DieToResults()
 		{
 			Die();
+			// As a player would, after the trashed logo has gone.
+			Frames(() => Screen == UIScreen.Results && Active("ResultsMenu(Clone)") && !Active("Player/Trashed"));
+		}
+
+		[Fact]
+		public void Death_BanksTheCoinsShowsTrashedAndStops_ThenResultsShowTheCoinsAndTheDistance()
+		{
+			Boot();
+			StartRun();
+			Coin.IncrementSoftValue(12);
+			Runtime.Frames(30);
+			Die();
+			int distance = Player.GetTotalDistance();
+			Assert.Equal(12, Standard);
+			Assert.Equal(12, SpawnManager.tempCollAmt);
+			Assert.Equal(0, Coin.getTempCollectAmount());
+			Assert.True(Active("Player/Trashed"));
+			Assert.True(SpawnManager.Instance.GameStopped);
+			Assert.False(Active(PauseButton));
+			Assert.Equal(0, Chartboost.CBBinding.InterstitialsShown);
+			Assert.Equal(distance, Player.GetIndividualDistance());
+
 			Frames(() => Screen == UIScreen.Results && Active("ResultsMenu(Clone)"));
+			Assert.True(Player.IsDeadAndFinishedAnimation);
+			Runtime.Frames(60);
+			Assert.False(Active("Player/Trashed"));
+			Assert.Equal(distance, Player.GetTotalDistance());
+			Assert.Contains("Collected   12", ShownTexts());
+			Assert.Contains("Results", ShownTexts());
+		}
+
+		// Play again rebuilds the session and runs at once; the banner comes from the second play
+		// again on and the interstitial from the second death on, neither with no_ads.
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void PlayAgain_StartsANewRunAtOnce_AdsFromTheSecondTimeUnlessNoAds(bool noAds)
+		{
+			Boot();
+			PlayerPrefs.SetInt("no_ads", noAds ? 1 : 0);
+			StartRun();
+			Coin.IncrementSoftValue(4);
+			DieToResults();
+			int firstDistance = Player.GetTotalDistance();
+			Runtime.TakeLog();
+			Click(Results + "PlayAgainButton");
+			Assert.DoesNotContain(Runtime.TakeLog(), line => line.Contains("CANT FIND CHARSCREEN"));
+			Assert.Equal(PlayerActions.PlayerState.Alive, Player._currentPlayerState);
+			Assert.False(SpawnManager.Instance.GameStopped);
+			Assert.False(Active("ResultsMenu(Clone)"));
+			Assert.Equal(0, AdBinding.BannersCreated);
+			Assert.Equal(4, Standard);
+			Assert.Equal(new[] { "BGM_Run" }, Runtime.PlayingLoopClips().Where(c => c.StartsWith("BGM")));
+			Assert.True(Player.GetTotalDistance() < firstDistance);
+
+			Frames(() => !SpawnEngine.Instance.TutorialShowing && !Player.IsInvincible);
+			Runtime.Frames(20);
+			DieToResults();
+			Assert.Equal(noAds ? 0 : 1, Chartboost.CBBinding.InterstitialsShown);
+			// The Results' distances are this run's alone.
+			Assert.False(Player.MoreThanOneCharacterRan());
+			Assert.Equal(Player.GetTotalDistance(), Player.GetIndividualDistance());
+			Click(Results + "PlayAgainButton");
+			Assert.Equal(noAds ? 0 : 1, AdBinding.BannersCreated);
+		}
+
+		[Fact]
+		public void Continue_SlowsTheSpeedAndOpensCharSelectWithTheUsedUpCharacter_ThenAnotherRunsOn()
+		{
+			Boot();
+			PlayerManager.Instance.UnlockCharacter(CharacterIDs.two);
+			StartRun();
+			SpawnEngine.Instance.ChangeSpeed();
+			SpawnEngine.Instance.ChangeSpeed();
+			float speed = SpawnEngine.Instance.GlobalScrollSpeed;
+			DieToResults();
+			Click(Results + "ContinueButton");
+			Assert.Equal(UIScreen.CharSelect, Screen);
+			Assert.Equal(speed - SpawnEngine.Instance._increaseSpeedAmount * SpawnEngine.Instance._lowerSpeedScaleOnNewChar, SpawnEngine.Instance.GlobalScrollSpeed, 4);
+			Assert.True(Active(Chars + "1/Trashed"));
+			Assert.False(Runtime.Click(Runtime.Find(Chars + "1")));
+			Assert.False(Active(Chars + "2/Trashed"));
+
+			StartRun(2);
+			Assert.Equal(CharacterIDs.two, PlayerManager.Instance.SelectedCharacter);
+			DieToResults();
+			Assert.True(Player.MoreThanOneCharacterRan());
+		}
+
+		[Fact]
+		public void BackFromResults_LeavesToCharSelectWithEveryCharacterGivenBack_CoinsBankedOnce()
+		{
+			Boot();
+			StartRun();
+			Coin.IncrementSoftValue(9);
+			DieToResults();
+			Click(Results + "ResultsBackButton");
+			Assert.Equal(UIScreen.CharSelect, Screen);
+			Assert.Equal(9, Standard);
+			Assert.False(Active("Player"));
+			Assert.False(Active(Chars + "1/Trashed"));
+			Assert.True(Active("CurrencyUI(Clone)"));
+			Assert.Equal(new[] { "BGM_Main_Menu" }, Runtime.PlayingLoopClips().Where(c => c.StartsWith("BGM")));
+			StartRun();
+			Assert.False(Player.IsDead);
 		}
 
 		[Fact]
 		public void Pause_StopsAndFreezesTheRunOnThePauseScreen_ResumeCountsDownThenPlayGoesOn()
 		{
+			Boot();
 			StartRun();
 			Click(PauseButton);
 			Assert.True(Player.PausedGame);
@@ -82,7 +193,7 @@ namespace Game.Tests
 			Assert.False(Active("PauseMenu(Clone)"));
 			Countdown countdown = GameSession.Find<Countdown>("Countdown");
 			Assert.True(countdown.IsShowing());
-			Runtime.Frames(140);
+			Runtime.Frames((int)(Countdown.FRAME_TIME * (countdown.transform.childCount + 1) * 30) - 5);
 			Assert.True(Player.PausedGame);
 			Assert.Equal(distance, Player.GetTotalDistance());
 			Frames(() => !Player.PausedGame, 20);
@@ -90,6 +201,24 @@ namespace Game.Tests
 			Assert.True(Active(PauseButton));
 			Runtime.Frames(60);
 			Assert.True(Player.GetTotalDistance() > distance);
+		}
+
+		[Fact]
+		public void EndRunFromPause_BanksTheRunsCoinsAndLeavesToCharSelect_TheNextRunStartsUnpaused()
+		{
+			Boot();
+			StartRun();
+			Coin.IncrementSoftValue(7);
+			Click(PauseButton);
+			Frames(() => Active("PauseMenu(Clone)"));
+			Click(Pause + "EndRunButton");
+			Assert.Equal(7, Standard);
+			Assert.Equal(0, Coin.getTempCollectAmount());
+			Assert.Equal(UIScreen.CharSelect, Screen);
+			Assert.False(Active("Player"));
+			StartRun();
+			Assert.False(Player.PausedGame);
+			Assert.False(SpawnManager.Instance.GameStopped);
 		}
 	}
 }

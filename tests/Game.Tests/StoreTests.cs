@@ -87,6 +87,50 @@ namespace Game.Tests
 			Assert.Equal(1, PlayerPrefs.GetInt("no_ads"));
 		}
 
+		// The ad rule of the Run button
+
+		static void Frames(System.Func<bool> until)
+		{
+			for (int i = 0; i < 3000 && !until(); i++)
+				Runtime.Frame();
+			Assert.True(until());
+		}
+
+		// From character select into a run through the Run button, then a ground enemy on the player
+		// and on to the Results screen.
+		static void RunAndDie()
+		{
+			GameSession.Click("Character1");
+			GameSession.Click("Run");
+			PlayerActions player = PlayerActions.Instance;
+			Frames(() => !SpawnEngine.Instance.TutorialShowing && !player.IsInvincible && player.GetTotalDistance() > 0);
+			GroundEnemy enemy = GameSession.Find<ObjectPool>("GroundEnemyParent").Spawn<GroundEnemy>(Vector3.zero);
+			enemy.Activate();
+			enemy.transform.position += player.collider.bounds.center - enemy.collider.bounds.center;
+			Frames(() => ScreenManager.Instance.CurrentScreen == ScreenManager.UIScreen.Results && Runtime.Find("ResultsMenu(Clone)") != null);
+		}
+
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void RunButton_ShowsABannerFromTheSecondRunOn_UnlessRemoveAdsWasBought(bool removeAds)
+		{
+			GameSession.Start(frames: 200);
+			if (removeAds)
+				Buy("tp_remove_ads_release", true);
+			GameSession.Click("PlayButton");
+			RunAndDie();
+			Assert.Equal(0, AdBinding.BannersCreated);
+			GameSession.Click("ResultsBackButton");
+			RunAndDie();
+			Assert.Equal(removeAds ? 0 : 1, AdBinding.BannersCreated);
+			// The menu's Run button takes a shown banner down again.
+			GameSession.Click("ResultsBackButton");
+			Log("ad:");
+			GameSession.Click("Character1");
+			Assert.Equal(new[] { "ad: banner destroyed" }, Log("ad:"));
+		}
+
 		// Achievements
 
 		static string[] CompletedOnServer()
