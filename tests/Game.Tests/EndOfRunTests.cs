@@ -81,7 +81,7 @@ namespace Game.Tests
 			Assert.Equal(12, Standard);
 			Assert.Equal(12, SpawnManager.tempCollAmt);
 			Assert.Equal(0, Coin.getTempCollectAmount());
-			Assert.True(Active("Player/Trashed"));
+			Assert.Contains("Trashed!", ShownTexts());
 			Assert.True(SpawnManager.Instance.GameStopped);
 			Assert.False(Active(PauseButton));
 			Assert.Equal(0, Chartboost.CBBinding.InterstitialsShown);
