@@ -7,17 +7,12 @@ namespace ALRITRA.Engine.Animation
 	/// The effect behind the player: loops the DashRed persistent sequence on this object's
 	/// renderer while the player dashes, and is hidden otherwise.
 	/// </summary>
-	public class PlayerBackEffect : MonoBehaviour
+	public class PlayerBackEffect : SequencePlayer
 	{
-		private Sequence currentSequence = null;
-		private float frameCounter = 0f;
-
 		public void PlayDashRed()
 		{
-			this.currentSequence = AssetManager.Instance.GetPersistentSequence(AssetManager.PersistentSequences.DashRed);
-			this.frameCounter = 0f;
 			renderer.enabled = true;
-			this.currentSequence.StartSequence(transform, renderer.material);
+			this.playSequence(AssetManager.Instance.GetPersistentSequence(AssetManager.PersistentSequences.DashRed));
 		}
 
 		public void Stop()
@@ -34,20 +29,5 @@ namespace ALRITRA.Engine.Animation
 			this.Stop();
 		}
 
-		void Update()
-		{
-			if (this.currentSequence == null)
-				return;
-
-			this.frameCounter += Time.deltaTime;
-			while (this.frameCounter >= 1f / GameManager.FrameRate)
-			{
-				this.frameCounter -= 1f / GameManager.FrameRate;
-				if (this.currentSequence.NextFrame(transform, renderer.material))
-				{
-					this.currentSequence.StartSequence(transform, renderer.material);
-				}
-			}
-		}
 	}
 }

@@ -12,7 +12,7 @@ namespace ALRITRA.Engine.Animation
 	/// on to DashLoop; the jump states hold their last frame. When Death has played, the truck
 	/// comes on.
 	/// </summary>
-	public class PlayerCharacter : MonoBehaviour
+	public class PlayerCharacter : SequencePlayer
 	{
 		/// <summary>
 		/// In the order of AssetManager's character headers, which become these values by position.
@@ -31,10 +31,7 @@ namespace ALRITRA.Engine.Animation
 		}
 
 		private Dictionary<AnimationStates, Sequence> sequences = null;
-		private Sequence currentSequence = null;
 		private AnimationStates currentState = AnimationStates.Run;
-		private bool isPlaying = false;
-		private float frameCounter = 0f;
 
 		public void ChangeCharacter(CharacterStats.CharacterIDs characterID)
 		{
@@ -90,39 +87,26 @@ namespace ALRITRA.Engine.Animation
 		private void playState(AnimationStates state)
 		{
 			this.currentState = state;
-			this.frameCounter = 0f;
-			this.isPlaying = this.sequences != null && this.sequences.TryGetValue(state, out this.currentSequence);
-			if (this.isPlaying)
+			Sequence sequence = null;
+			if (this.sequences != null)
 			{
-				this.currentSequence.StartSequence(transform, renderer.material);
+				this.sequences.TryGetValue(state, out sequence);
 			}
-			else if (state == AnimationStates.Death)
+			this.playSequence(sequence);
+			if (sequence == null && state == AnimationStates.Death)
 			{
 				// A character with no death frames has finished dying at once.
 				this.deathFinished();
 			}
 		}
 
-		void Update()
-		{
-			this.frameCounter += Time.deltaTime;
-			while (this.isPlaying && this.frameCounter >= 1f / GameManager.FrameRate)
-			{
-				this.frameCounter -= 1f / GameManager.FrameRate;
-				if (this.currentSequence.NextFrame(transform, renderer.material))
-				{
-					this.sequenceEnded();
-				}
-			}
-		}
-
-		private void sequenceEnded()
+		protected override void sequenceEnded()
 		{
 			switch (this.currentState)
 			{
 			case AnimationStates.Run:
 			case AnimationStates.DashLoop:
-				this.currentSequence.StartSequence(transform, renderer.material);
+				base.sequenceEnded();
 				break;
 			case AnimationStates.DashStart:
 				this.playState(AnimationStates.DashLoop);
@@ -132,11 +116,11 @@ namespace ALRITRA.Engine.Animation
 				this.playState(AnimationStates.Run);
 				break;
 			case AnimationStates.Death:
-				this.isPlaying = false;
+				this.currentSequence = null;
 				this.deathFinished();
 				break;
 			default:
-				this.isPlaying = false;
+				this.currentSequence = null;
 				break;
 			}
 		}

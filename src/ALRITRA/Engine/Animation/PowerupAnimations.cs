@@ -8,16 +8,14 @@ namespace ALRITRA.Engine.Animation
 	/// One of the power-up planes around the player. A plane plays the active power-up's Start
 	/// sequence and then loops its Run sequence; an effect plane loops its Fx sequence instead.
 	/// </summary>
-	public class PowerupAnimations : MonoBehaviour
+	public class PowerupAnimations : SequencePlayer
 	{
 		public bool isEffectPlane = false;
 
 		private AssetManager.PersistentSequences startSequence = AssetManager.PersistentSequences.MagnetStart;
 		private AssetManager.PersistentSequences runSequence = AssetManager.PersistentSequences.MagnetRun;
 		private AssetManager.PersistentSequences fxSequence = AssetManager.PersistentSequences.MagnetFX;
-		private Sequence currentSequence = null;
 		private bool isStarting = false;
-		private float frameCounter = 0f;
 
 		public void InitAnimation()
 		{
@@ -61,33 +59,20 @@ namespace ALRITRA.Engine.Animation
 
 		private void play(AssetManager.PersistentSequences sequence)
 		{
-			this.currentSequence = AssetManager.Instance.GetPersistentSequence(sequence);
-			this.frameCounter = 0f;
-			this.currentSequence.StartSequence(transform, renderer.material);
+			this.playSequence(AssetManager.Instance.GetPersistentSequence(sequence));
 		}
 
-		void Update()
+		protected override void sequenceEnded()
 		{
-			if (this.currentSequence == null)
-				return;
-
-			this.frameCounter += Time.deltaTime;
-			while (this.frameCounter >= 1f / GameManager.FrameRate)
+			// After Start comes the looping Run.
+			if (this.isStarting)
 			{
-				this.frameCounter -= 1f / GameManager.FrameRate;
-				if (this.currentSequence.NextFrame(transform, renderer.material))
-				{
-					// After Start comes the looping Run.
-					if (this.isStarting)
-					{
-						this.isStarting = false;
-						this.play(this.runSequence);
-					}
-					else
-					{
-						this.currentSequence.StartSequence(transform, renderer.material);
-					}
-				}
+				this.isStarting = false;
+				this.play(this.runSequence);
+			}
+			else
+			{
+				base.sequenceEnded();
 			}
 		}
 	}
