@@ -7,6 +7,8 @@ namespace UnityEngine
 {
     public class Object
     {
+        internal Object() { }
+
         [NonSerialized] string objectName;
         [NonSerialized] internal bool destroyed;
         [NonSerialized] internal readonly int id = ++lastId;
@@ -27,6 +29,8 @@ namespace UnityEngine
 
     public class Component : Object
     {
+        internal Component() { }
+
         [NonSerialized] internal GameObject go;
         [NonSerialized] internal bool awoken, enableSent;
 
@@ -48,6 +52,8 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
+        internal Behaviour() { }
+
         bool isEnabled = true;
 
         public bool enabled { get => isEnabled; set { isEnabled = value; Engine.UpdateState(this); } }
@@ -56,6 +62,8 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
+        protected MonoBehaviour() { }
+
         [NonSerialized] internal bool started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);

@@ -16,6 +16,8 @@ namespace UnityEngine
 
     public class Collider : Component
     {
+        internal Collider() { }
+
         bool isEnabled = true;
         bool isTrigger = false;
 
@@ -47,6 +49,8 @@ namespace UnityEngine
 
     public sealed class BoxCollider : Collider
     {
+        internal BoxCollider() { }
+
         public Vector3 center { get; set; } = Vector3.zero;
         public Vector3 size { get; set; } = Vector3.one;
 
@@ -60,11 +64,15 @@ namespace UnityEngine
 
     public sealed class MeshCollider : Collider
     {
+        internal MeshCollider() { }
+
         internal override IEnumerable<Vector3> LocalCorners() => GetComponent<MeshFilter>()?.sharedMesh?.vertices ?? new Vector3[0];
     }
 
     public sealed class Rigidbody : Component
     {
+        internal Rigidbody() { }
+
         bool useGravity = true;
         bool isKinematic = false;
         [NonSerialized] bool sleeping;

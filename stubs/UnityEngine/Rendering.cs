@@ -8,6 +8,8 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
+        internal Renderer() { }
+
         bool isEnabled = true;
         Material mat;
 
@@ -28,10 +30,12 @@ namespace UnityEngine
         }
     }
 
-    public class MeshRenderer : Renderer { }
+    public class MeshRenderer : Renderer { internal MeshRenderer() { } }
 
     public sealed class MeshFilter : Component
     {
+        internal MeshFilter() { }
+
         Mesh meshValue;
 
         public Mesh mesh
@@ -108,6 +112,8 @@ namespace UnityEngine
 
     public sealed class Shader : Object
     {
+        internal Shader() { }
+
         internal static readonly Dictionary<string, Shader> cache = new Dictionary<string, Shader>();
 
         public static Shader Find(string name)
@@ -119,15 +125,19 @@ namespace UnityEngine
 
     public class Texture : Object
     {
+        internal Texture() { }
+
         internal int w, h;
         public int width => w;
         public int height => h;
     }
 
-    public sealed class Texture2D : Texture { }
+    public sealed class Texture2D : Texture { internal Texture2D() { } }
 
     public sealed class TextAsset : Object
     {
+        internal TextAsset() { }
+
         internal string content;
         internal byte[] data;
         public string text => content;
@@ -136,6 +146,8 @@ namespace UnityEngine
 
     public sealed class Camera : Behaviour
     {
+        internal Camera() { }
+
         internal const float ScreenWidth = 960f, ScreenHeight = 640f;
 
         public float orthographicSize { get; set; } = 5f;

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class YieldInstruction { }
+    public class YieldInstruction { internal YieldInstruction() { } }
 
     public sealed class Coroutine : YieldInstruction
     {
@@ -27,7 +27,7 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class AsyncOperation : YieldInstruction { }
+    public class AsyncOperation : YieldInstruction { internal AsyncOperation() { } }
 
     public static class Time
     {
@@ -83,7 +83,7 @@ namespace UnityEngine
         internal static void Reload() => prefs = null;
 
         public static int GetInt(string key) => GetInt(key, 0);
-        public static int GetInt(string key, int defaultValue) => Prefs.TryGetValue(key, out int v) ? v : defaultValue;
+        internal static int GetInt(string key, int defaultValue) => Prefs.TryGetValue(key, out int v) ? v : defaultValue;
         public static void SetInt(string key, int value) => Prefs[key] = value;
         public static void Save() => File.WriteAllLines(FilePath, Prefs.Select(p => p.Key + "=" + p.Value));
     }
@@ -124,12 +124,16 @@ namespace UnityEngine
 
     public sealed class AudioClip : Object
     {
+        internal AudioClip() { }
+
         internal float clipLength;
         public float length => clipLength;
     }
 
     public sealed class AudioSource : Behaviour
     {
+        internal AudioSource() { }
+
         AudioClip clipValue;
         bool loopValue;
         bool playOnAwake = true;

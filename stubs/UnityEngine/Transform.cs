@@ -6,6 +6,8 @@ namespace UnityEngine
 {
     public class Transform : Component
     {
+        internal Transform() { }
+
         internal Vector3 lpos;
         internal Quaternion lrot = Quaternion.identity;
         internal Vector3 lscale = Vector3.one;
