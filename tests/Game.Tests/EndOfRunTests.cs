@@ -18,17 +18,12 @@ namespace Game.Tests
 	{
 		const string Chars = "CharMenu(Clone)/Character", Run = "LevelUpMenu(Clone)/TextRendererParent/Run";
 		const string Results = "ResultsMenu(Clone)/", Pause = "PauseMenu(Clone)/", PauseButton = "RunnerUI(Clone)/PauseButton";
-		static readonly FieldInfo quadPen = typeof(TextRenderer).GetField("quadPen", BindingFlags.NonPublic | BindingFlags.Instance);
 
 		static void Click(params string[] paths) { foreach (string path in paths) GameSession.Click(path); }
 		static UIScreen Screen => ScreenManager.Instance.CurrentScreen;
 		static bool Active(string path) => Runtime.Find(path) != null;
 		static PlayerActions Player => PlayerActions.Instance;
 		static int Standard => PlayerManager.Instance.GetInventory().GetBalance(Inventory.Currencies.Standard);
-		static List<string> ShownTexts() => Runtime.Objects.Select(go => go.GetComponent<TextRenderer>())
-			.Where(t => t != null && t.enabled && Runtime.IsActive(t.gameObject) && (int)quadPen.GetValue(t) > 0)
-			.Select(t => LocalizationManager.Instance.GetLocalizedString(t.ThisRenderersText) + t.additionalText).ToList();
-
 		static void Boot()
 		{
 			GameSession.Start(frames: 200);
@@ -81,7 +76,7 @@ namespace Game.Tests
 			Assert.Equal(12, Standard);
 			Assert.Equal(12, SpawnManager.tempCollAmt);
 			Assert.Equal(0, Coin.getTempCollectAmount());
-			Assert.Contains("Trashed!", ShownTexts());
+			Assert.Contains("Trashed!", GameSession.ShownTexts());
 			Assert.True(SpawnManager.Instance.GameStopped);
 			Assert.False(Active(PauseButton));
 			Assert.Equal(0, Chartboost.CBBinding.InterstitialsShown);
@@ -92,8 +87,8 @@ namespace Game.Tests
 			Runtime.Frames(60);
 			Assert.False(Active("Player/Trashed"));
 			Assert.Equal(distance, Player.GetTotalDistance());
-			Assert.Contains("Collected   12", ShownTexts());
-			Assert.Contains("Results", ShownTexts());
+			Assert.Contains("Collected   12", GameSession.ShownTexts());
+			Assert.Contains("Results", GameSession.ShownTexts());
 		}
 
 		// Play again rebuilds the session and runs at once; the banner comes from the second play
@@ -187,7 +182,7 @@ namespace Game.Tests
 			Runtime.Frames(100);
 			Assert.Equal(distance, Player.GetTotalDistance());
 			Assert.Equal(y, Player.transform.position.y);
-			Assert.Contains("End Run", ShownTexts());
+			Assert.Contains("End Run", GameSession.ShownTexts());
 
 			Click(Pause + "ResumeButton");
 			Assert.False(Active("PauseMenu(Clone)"));

@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using ALRITRA.Engine.Gfx;
+using ALRITRA.Engine.Localization;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -16,6 +18,7 @@ namespace Game.Tests
 	public static class GameSession
 	{
 		static Dictionary<FieldInfo, object> initialStatics;
+		static readonly FieldInfo quadPen = typeof(TextRenderer).GetField("quadPen", BindingFlags.NonPublic | BindingFlags.Instance);
 
 		/// <summary>Starts the game with a new data folder (or the given one) and runs the boot frames.</summary>
 		public static string Start(string dataPath = null, int frames = 5)
@@ -44,6 +47,11 @@ namespace Game.Tests
 			Assert.True(target != null, "no object " + nameOrPath);
 			return target.GetComponent<T>();
 		}
+
+		/// <summary>The strings of the active TextRenderers that have drawn something, as the host's show lists them.</summary>
+		public static List<string> ShownTexts() => Runtime.Objects.Select(go => go.GetComponent<TextRenderer>())
+			.Where(t => t != null && t.enabled && Runtime.IsActive(t.gameObject) && (int)quadPen.GetValue(t) > 0)
+			.Select(t => LocalizationManager.Instance.GetLocalizedString(t.ThisRenderersText) + t.additionalText).ToList();
 
 		static void RestoreStatics()
 		{

@@ -20,7 +20,6 @@ namespace Game.Tests
 	{
 		const string Play = "MainMenu(Clone)/PlayButton", Chars = "CharMenu(Clone)/Character", LevelUp = "LevelUpMenu(Clone)/";
 		const string Options = "OptionsMenu(Clone)/", BuyChar = "BuyCharacterScreen(Clone)/BuyCharacter";
-		static readonly FieldInfo quadPen = typeof(TextRenderer).GetField("quadPen", BindingFlags.NonPublic | BindingFlags.Instance);
 
 		static void Click(params string[] paths) { foreach (string path in paths) GameSession.Click(path); }
 		static UIScreen Screen => ScreenManager.Instance.CurrentScreen;
@@ -29,11 +28,6 @@ namespace Game.Tests
 		static Inventory Wallet => PlayerManager.Instance.GetInventory();
 		static byte Level(CharacterIDs id, StatIDs stat) => Player.GetCharacterStats(id).GetStatLevel(stat);
 		static string Texture(string path) => GameSession.Find<Transform>(path).renderer.material.GetTexture("_MainTex")?.name;
-
-		// The strings of the active TextRenderers that have drawn something, as the host's show lists them.
-		static List<string> ShownTexts() => Runtime.Objects.Select(go => go.GetComponent<TextRenderer>())
-			.Where(t => t != null && t.enabled && Runtime.IsActive(t.gameObject) && (int)quadPen.GetValue(t) > 0)
-			.Select(t => LocalizationManager.Instance.GetLocalizedString(t.ThisRenderersText) + t.additionalText).ToList();
 
 		static string StartAtCharSelect(string data = null)
 		{
@@ -54,7 +48,7 @@ namespace Game.Tests
 			Assert.False(Active("MainMenu(Clone)"));
 			Assert.True(Active("CharMenu(Clone)") && Active("OptionsButton(Clone)") && Active("CurrencyUI(Clone)"));
 			Assert.Equal("SFX_MenuBCK", Runtime.LastSound);
-			Assert.Contains("Select Character", ShownTexts());
+			Assert.Contains("Select Character", GameSession.ShownTexts());
 		}
 
 		[Fact]
@@ -205,19 +199,19 @@ namespace Game.Tests
 			Runtime.TakeLog();
 			Click(Options + "French");
 			Assert.Equal("SFX_MenuFWD", Runtime.LastSound); // effects off: the language button is silent
-			Assert.Equal(new[] { "Options", "Langue", "Musique", "Effets sonores", "Facebook", "Twitter", "Retour" }, ShownTexts());
+			Assert.Equal(new[] { "Options", "Langue", "Musique", "Effets sonores", "Facebook", "Twitter", "Retour" }, GameSession.ShownTexts());
 			Assert.Equal("International", GameSession.Find<TextRenderer>(Options + "Title").fontSheet.mainTexture.name);
 
 			Click(Options + "MusicButton", Options + "SFXButton", Options + "Japanese");
 			Assert.Equal(new[] { "BGM_Main_Menu" }, Runtime.PlayingLoopClips());
 			Assert.Equal("SFX_Button", Runtime.LastSound);
-			Assert.Contains("オプション", ShownTexts());
+			Assert.Contains("オプション", GameSession.ShownTexts());
 			Assert.Equal("Eastern", GameSession.Find<TextRenderer>(Options + "Title").fontSheet.mainTexture.name);
 			Assert.DoesNotContain(Runtime.TakeLog(), line => line.Contains("not in font"));
 
 			Click(Options + "BackButton");
 			Assert.Equal(UIScreen.CharSelect, Screen);
-			Assert.Contains("キャラクター選択", ShownTexts());
+			Assert.Contains("キャラクター選択", GameSession.ShownTexts());
 		}
 
 		[Fact]

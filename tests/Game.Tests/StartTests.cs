@@ -15,14 +15,6 @@ namespace Game.Tests
 {
 	public class StartTests
 	{
-		static readonly FieldInfo quadPen = typeof(TextRenderer).GetField("quadPen", BindingFlags.NonPublic | BindingFlags.Instance);
-
-		// The strings of the active TextRenderers that have drawn something, as the host's show lists them.
-		static List<string> ShownTexts() => Runtime.Objects
-			.Select(go => go.GetComponent<TextRenderer>())
-			.Where(t => t != null && t.enabled && Runtime.IsActive(t.gameObject) && (int)quadPen.GetValue(t) > 0)
-			.Select(t => LocalizationManager.Instance.GetLocalizedString(t.ThisRenderersText) + t.additionalText)
-			.ToList();
 
 		[Fact]
 		public void Boot_ShowsTheEnglishMainMenuWithMenuMusicAndWritesTheDefaultSave()
@@ -39,7 +31,7 @@ namespace Game.Tests
 			Assert.Equal(0, inventory.GetBalance(Inventory.Currencies.Premium));
 			Assert.Equal(0, inventory.GetBalance(Inventory.Currencies.Standard));
 			Assert.Equal(Languages.English, LocalizationManager.Instance.CurrentLanguage);
-			Assert.Contains("Play", ShownTexts());
+			Assert.Contains("Play", GameSession.ShownTexts());
 			Assert.True(File.Exists(Path.Combine(data, "SaveDataV7.dat")));
 			// A new player has the first character to play, and only that one.
 			Assert.True(PlayerManager.Instance.GetCharacterStats(CharacterIDs.one).IsUnlocked);
@@ -80,8 +72,8 @@ namespace Game.Tests
 			// Music saved off stays off, and the menu comes up in the saved language.
 			Assert.Empty(Runtime.PlayingLoopClips());
 			Assert.Equal(Languages.French, LocalizationManager.Instance.CurrentLanguage);
-			Assert.Contains("Jouer", ShownTexts());
-			Assert.DoesNotContain("Play", ShownTexts());
+			Assert.Contains("Jouer", GameSession.ShownTexts());
+			Assert.DoesNotContain("Play", GameSession.ShownTexts());
 		}
 	}
 }
