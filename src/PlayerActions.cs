@@ -835,7 +835,13 @@ public class PlayerActions : MonoBehaviour
 		
 		// put temp collected into main collected coins pool.
 		SpawnManager.tempCollAmt = Coin.getTempCollectAmount();
-		PlayerManager.Instance.GetInventory().AwardCurrency(Inventory.Currencies.Standard, Coin.getTempCollectAmount());
+		// With unspent bonus coins the bonus game opens in place of Results, and its exit banks
+		// them through SpawnManager.ResetGame.
+		if( Coin.GetUnspentBonusCoinsCount() <= 0 )
+		{
+			PlayerManager.Instance.GetInventory().AwardCurrency(Inventory.Currencies.Standard, Coin.getTempCollectAmount());
+			Coin.ResetCollectAmount();
+		}
 		
 		trashedLogo.transform.localScale = originalScale;
 		trashedLogo.SetActive(true);
@@ -857,11 +863,6 @@ public class PlayerActions : MonoBehaviour
 		StopSoundPowerupLoop();
 		Resources.UnloadUnusedAssets();
 		AudioManager.Instance.PlaySound(AudioManager.SoundFiles.SFX_PlayerDeath);
-		
-		if( Coin.GetUnspentBonusCoinsCount() > 0 )
-			ALRITRA.Engine.Gfx.ScreenManager.Instance.ShowBonusGame();
-		else
-			Coin.ResetCollectAmount();
 	}
 
 	// ResetPlayer

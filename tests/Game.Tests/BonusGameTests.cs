@@ -1,6 +1,6 @@
-// The bonus game (issue 7) through the real components: opened when a run ends with unspent bonus
-// coins, fired with the mouse, the ball's award paid into standard currency, then the next shot or
-// the exit to CharSelect.
+// The bonus game (issue 7) through the real components: opened in place of Results when a run ends
+// with unspent bonus coins, fired with the mouse, the ball's award paid into standard currency, then
+// the next shot or the exit, which ends the run as Results' back does.
 using System.Collections.Generic;
 using System.Linq;
 using ALRITRA.Engine.BonusGame;
@@ -49,7 +49,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void RunEndedWithBonusCoins_EachShotSpendsOneAndPaysItsBarrel_ThenExitsToCharSelect()
+		public void RunEndedWithBonusCoins_OpensInPlaceOfResults_EachShotPaysItsBarrel_ThenTheExitEndsTheRun()
 		{
 			GameSession.Start(frames: 200);
 			foreach (string button in new[] { "PlayButton", "Character1", "Run" })
@@ -57,25 +57,33 @@ namespace Game.Tests
 				GameSession.Click(button);
 				Runtime.Frames(30);
 			}
+			Coin.IncrementSoftValue(25);
 			Coin.IncrementBonusCollectedAmount();
 			Coin.IncrementBonusCollectedAmount();
+			int expected = Standard + Coin.getTempCollectAmount();
 			GameObject enemy = GameObject.Find("GroundEnemyParent").transform.GetChild(0).gameObject;
 			PlayerActions.Instance.OnBasePlayerCollision(enemy, enemy.transform);
+			for (int i = 0; i < 600 && !Open; i++)
+				Runtime.Frame();
 
 			Assert.True(Open);
 			Assert.Contains("BGM_Alt_Run", Runtime.PlayingLoopClips());
 			Listen();
-			Runtime.Frames(2);
+			Runtime.Frames(10);
+			Assert.False(Runtime.IsActive(ScreenManager.Instance.GetScreen(ScreenManager.UIScreen.Results)));
 			for (int shot = 1; shot <= 2; shot++)
 			{
-				int standard = Standard;
 				Barrel barrel = Shoot();
+				expected += barrel.GetAward();
 				Assert.Equal(2 - shot, Coin.GetUnspentBonusCoinsCount());
-				Assert.Equal(standard + barrel.GetAward(), Standard);
 				Runtime.Frames((int)(BonusGameUI.SHOW_AWARD_TIME * 30) + 1);
 				Assert.Equal(shot == 1, Open && game.CanFireGun());
 			}
-			Assert.Equal(ScreenManager.UIScreen.CharSelect, ScreenManager.Instance.CurrentScreen);
+			Assert.Equal(expected, Standard);
+			Assert.Equal(0, Coin.getTempCollectAmount());
+			Assert.Contains("BGM_Main_Menu", Runtime.PlayingLoopClips());
+			GameSession.Click("Character1");
+			Assert.Equal(ScreenManager.UIScreen.LevelUp, ScreenManager.Instance.CurrentScreen);
 		}
 
 		[Fact]

@@ -126,7 +126,8 @@ namespace ALRITRA.Engine.Animation
 		}
 
 		/// <summary>
-		/// The truck coming on leads to the Results screen (TruckCameraZoom.DetermineScreenToShow).
+		/// The truck coming on leads to the Results screen or the bonus game
+		/// (TruckCameraZoom.DetermineScreenToShow).
 		/// </summary>
 		private void deathFinished()
 		{

@@ -105,9 +105,10 @@ namespace ALRITRA.Engine.Gfx
         public static void ExitBonusGame()
         {
             ScreenManager.Instance.HideBonusGame();
-            ScreenManager.Instance.SwitchScreens(ScreenManager.UIScreen.CharSelect);
+            // Ends the run as the Results screen's back does: banks its coins, resets the counters
+            // and gives every character back.
+            SpawnManager.Instance.ResetGame(ScreenManager.UIScreen.CharSelect);
             ScreenManager.Instance.ChangeTopCurrencyBar(false);
-            Coin.ResetCollectAmount();
 
             Audio.AudioManager.Instance.PlaySound(Audio.AudioManager.SoundFiles.SFX_MenuBCK);
         }

@@ -120,7 +120,8 @@ namespace ALRITRA.Engine.Gfx
             
             BeginTruckSplatReveal();
 
-            // The screen is chosen after the truck switch. Pause takes priority over results.
+            // The screen is chosen after the truck switch. Pause takes priority over results and the
+            // bonus game.
             DetermineScreenToShow();
         }
 
@@ -133,7 +134,15 @@ namespace ALRITRA.Engine.Gfx
             }
             else if (PlayerActions.Instance.IsDeadAndFinishedAnimation)
             {
-                ScreenManager.Instance.SwitchScreens(ScreenManager.UIScreen.Results);
+                // A run that ends with unspent bonus coins shows the bonus game in place of Results.
+                if (Coin.GetUnspentBonusCoinsCount() > 0)
+                {
+                    ScreenManager.Instance.ShowBonusGame();
+                }
+                else
+                {
+                    ScreenManager.Instance.SwitchScreens(ScreenManager.UIScreen.Results);
+                }
             }
             else
             {
