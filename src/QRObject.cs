@@ -64,6 +64,8 @@ public class QRObject : MonoBehaviour {
 			{
 				Camera.allCameras[i].enabled = true;
 			}
+			// The selected character is given back, as the back button's return to CharSelect does.
+			ScreenManager.Instance.GetScreen(ScreenManager.UIScreen.CharSelect).GetComponent<CharacterScreen>().ResetCharacterButton(PlayerManager.Instance.SelectedCharacter);
 			ScreenManager.Instance.SwitchScreens( ScreenManager.UIScreen.CharSelect);
             ScreenManager.Instance.HideBuyScanCharacter();
 			// The scan copy is destroyed after cameras and screens are restored.

@@ -13,7 +13,9 @@ public class RandomDailyCharacter : MonoBehaviour
 
 	private void OnEnable()
 	{
-		ChooseRandomCharacter();
+		// One pick a day: later enables keep today's pick and the random button as they are.
+		if(!choseRandomCharacter)
+			ChooseRandomCharacter();
 	}
 
 	/// <summary>
@@ -59,6 +61,7 @@ public class RandomDailyCharacter : MonoBehaviour
 			PlayerManager.Instance.Save();//Save the current counter before adding to it
 			ObtainLockedCharacters();
 			UnlockCharacterButton();
+			choseRandomCharacter = true;
 		}
 	}
 

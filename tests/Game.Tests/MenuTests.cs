@@ -2,6 +2,7 @@
 // character, back and shop screens, options, social links and the daily character.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using ALRITRA.Engine.Gfx;
@@ -34,6 +35,18 @@ namespace Game.Tests
 			data = GameSession.Start(data, frames: 200);
 			Click(Play);
 			return data;
+		}
+
+		// Starts again from the data folder, its save written on the given day of the year.
+		static void StartAtCharSelectSavedOn(string data, int day)
+		{
+			using (FileStream save = File.Open(Path.Combine(data, "SaveDataV7.dat"), FileMode.Open))
+			{
+				// The day follows the 17 characters, the wallet, the settings, the selection and the highscore.
+				save.Position = 117;
+				save.Write(BitConverter.GetBytes(day));
+			}
+			StartAtCharSelect(data);
 		}
 
 		// ---- the jobs ----
@@ -233,16 +246,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void DailyCharacter_TheDayAfterTheLastSave_OffersALockedCharacterToPlay_ASavedDayHidesTheButton()
+		public void DailyCharacter_TheDayAfterTheLastSave_OffersOneLockedCharacterToPlay_ASavedDayHidesTheButton()
 		{
 			string data = GameSession.Start(frames: 200);
 			int today = DateTime.Now.DayOfYear;
-			RandomDailyCharacter.lastSavedDay = today == 1 ? 366 : today - 1;
-			Click(Play);
+			StartAtCharSelectSavedOn(data, today == 1 ? 366 : today - 1);
 			CharacterButton pick = Runtime.Objects.Select(go => go.GetComponent<CharacterButton>()).Single(b => b != null && b.randomChoice);
 			Assert.False(Player.GetCharacterStats(pick.thisCharacterID).IsUnlocked);
 			Assert.Equal("Character_Select_Char_" + (byte)pick.thisCharacterID, Texture("CharMenu(Clone)/RandomCharButton"));
-			Assert.False(Active(Chars + (byte)pick.thisCharacterID + "/Lock"));
+
+			// Back at character select the day's pick stands: one locked character is free.
+			Click("OptionsButton(Clone)", Options + "BackButton");
+			Assert.Equal(new[] { pick.thisCharacterID }, Enum.GetValues<CharacterIDs>()
+				.Where(id => !Player.GetCharacterStats(id).IsUnlocked && !Active(Chars + (byte)id + "/Lock")));
+			Assert.Equal("Character_Select_Char_" + (byte)pick.thisCharacterID, Texture("CharMenu(Clone)/RandomCharButton"));
 
 			Click(Chars + (byte)pick.thisCharacterID);
 			Assert.Equal(pick.thisCharacterID, Player.SelectedCharacter);
@@ -306,11 +323,11 @@ namespace Game.Tests
 		[Fact]
 		public void DailyCharacter_AfterTheYearsLastDay_PicksTheOnlyLockedCharacterInItsPool()
 		{
-			GameSession.Start(frames: 200);
+			string data = GameSession.Start(frames: 200);
 			foreach (CharacterIDs id in Enum.GetValues<CharacterIDs>().Where(id => id != CharacterIDs.nine))
 				Player.UnlockCharacter(id);
-			RandomDailyCharacter.lastSavedDay = 366;
-			Click(Play);
+			Player.Save();
+			StartAtCharSelectSavedOn(data, 366);
 			Assert.Equal("Character_Select_Char_9", Texture("CharMenu(Clone)/RandomCharButton"));
 			Assert.True(GameSession.Find<CharacterButton>(Chars + "9").randomChoice);
 		}

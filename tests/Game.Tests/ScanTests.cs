@@ -76,6 +76,9 @@ namespace Game.Tests
 			Assert.True(CamerasOn);
 			Assert.Equal(ScreenManager.UIScreen.CharSelect, Screen);
 			Assert.Null(Runtime.Find("QRObject(Clone)", false));
+			// The scanner's return gives the character back, as Back does.
+			GameSession.Click("Character1");
+			Assert.Equal(ScreenManager.UIScreen.LevelUp, Screen);
 
 			// Saved: it comes back on the next start, and the same coin pays nothing more.
 			Pick("Character1", data);
