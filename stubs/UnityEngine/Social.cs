@@ -1,7 +1,10 @@
 // Stand-in for the Unity engine's Social API: a plain local stand-in for the sign-in/achievements service.
-// Progress is kept in memory; every report succeeds. Reports and loads are logged.
+// Progress is kept in a file under Application.persistentDataPath, as the service keeps what a player
+// reported; every report succeeds. Reports and loads are logged.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using UnityEngine.SocialPlatforms;
 
@@ -25,23 +28,46 @@ namespace UnityEngine
             public bool completed => progress >= 100.0;
         }
 
-        static readonly List<Achievement> achievements = new List<Achievement>();
+        static List<Achievement> achievements;
 
-        internal static void Reset() => achievements.Clear();
+        static string FilePath => Path.Combine(Application.persistentDataPath, "Achievements.txt");
+
+        // Read from the file on first use, one "id=progress" a line.
+        static List<Achievement> Achievements
+        {
+            get
+            {
+                if (achievements != null) return achievements;
+                achievements = new List<Achievement>();
+                if (File.Exists(FilePath))
+                    foreach (var line in File.ReadAllLines(FilePath))
+                    {
+                        int eq = line.LastIndexOf('=');
+                        if (eq > 0 && double.TryParse(line.Substring(eq + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out double v))
+                            achievements.Add(new Achievement { id = line.Substring(0, eq), progress = v });
+                    }
+                return achievements;
+            }
+        }
+
+        internal static void Reset() => achievements = null;
 
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
-            var a = achievements.FirstOrDefault(x => x.id == achievementID);
-            if (a == null) achievements.Add(a = new Achievement { id = achievementID });
+            var a = Achievements.FirstOrDefault(x => x.id == achievementID);
+            if (a == null) Achievements.Add(a = new Achievement { id = achievementID });
+            // The progress the service already holds changes nothing: no report is shown.
+            else if (a.progress == progress) { callback?.Invoke(true); return; }
             a.progress = progress;
+            File.WriteAllLines(FilePath, Achievements.Select(x => x.id + "=" + x.progress.ToString(CultureInfo.InvariantCulture)));
             StandIn.Runtime.Log("social: reported " + achievementID + " " + progress + "%");
             callback?.Invoke(true);
         }
 
         public static void LoadAchievements(Action<IAchievement[]> callback)
         {
-            StandIn.Runtime.Log("social: loaded " + achievements.Count + " achievements");
-            callback?.Invoke(achievements.ToArray<IAchievement>());
+            StandIn.Runtime.Log("social: loaded " + Achievements.Count + " achievements");
+            callback?.Invoke(Achievements.ToArray<IAchievement>());
         }
     }
 }

@@ -1,5 +1,6 @@
 // Issue 9: the store, the ad rule and achievements through the real components. The billing stand-in
-// answers unpaid unless the test pays; the ad and Social stand-ins only record what was asked.
+// answers unpaid unless the test pays; the ad stand-ins only record what was asked, and Social keeps
+// what was reported in the data folder.
 using System.Collections.Generic;
 using System.Linq;
 using ALRITRA.Engine.Gfx;
@@ -26,11 +27,12 @@ namespace Game.Tests
 		}
 
 		// From the main menu to character select, whose currency bar opens the shop.
-		static void OpenShop(string buyCoinsButton)
+		static string OpenShop(string buyCoinsButton)
 		{
-			GameSession.Start(frames: 200);
+			string data = GameSession.Start(frames: 200);
 			GameSession.Click("PlayButton");
 			GameSession.Click(buyCoinsButton);
+			return data;
 		}
 
 		// Store start and buying
@@ -141,18 +143,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AchievementButtons_ReportThroughSocial_AndTheNextStartSyncsAndReportsThroughAchievements()
+		public void AchievementButtons_ReportThroughSocial_AndTheNextStartSyncsThemSoTheyAreNotReportedAgain()
 		{
-			OpenShop("BuyHardButton");
+			string data = OpenShop("BuyHardButton");
 			GameSession.Click("TestAchievement2");
 			Assert.Equal(new[] { "YOUR_ACHIEVEMENT_PREFIX_Ag" }, CompletedOnServer());
 
-			// The game's start on another device with the same account: its Achievements loads the server's.
-			PlayerManager.Instance.Initialize();
+			// The next start of the game loads what the service holds into its Achievements.
+			GameSession.Start(data, frames: 200);
+			Assert.Equal(new[] { "social: loaded 1 achievements" }, Log("social:"));
 			Achievements achievements = PlayerManager.Instance.GetAchievements();
 			Assert.False(achievements.Achieve(Achievements.AchievementID.OneThousandCoins));
 			Assert.True(achievements.Achieve(Achievements.AchievementID.TenThousandCoins));
-			Assert.False(achievements.Achieve(Achievements.AchievementID.TenThousandCoins));
+			Assert.Equal(new[] { "social: reported YOUR_ACHIEVEMENT_PREFIX_Aw 100%" }, Log("social:"));
 			Assert.Equal(new[] { "YOUR_ACHIEVEMENT_PREFIX_Ag", "YOUR_ACHIEVEMENT_PREFIX_Aw" }, CompletedOnServer());
 		}
 	}
