@@ -70,17 +70,24 @@ namespace UnityEngine
             {
                 if (prefs != null) return prefs;
                 prefs = new Dictionary<string, int>();
-                if (File.Exists(FilePath))
-                    foreach (var line in File.ReadAllLines(FilePath))
-                    {
-                        int eq = line.LastIndexOf('=');
-                        if (eq > 0 && int.TryParse(line.Substring(eq + 1), out int v)) prefs[line.Substring(0, eq)] = v;
-                    }
+                foreach (var (key, value) in ReadLines(FilePath))
+                    if (int.TryParse(value, out int v)) prefs[key] = v;
                 return prefs;
             }
         }
 
         internal static void Reload() => prefs = null;
+
+        // The "key=value" lines of a data file (PlayerPrefs' and Social's); none if it is missing.
+        internal static IEnumerable<(string key, string value)> ReadLines(string path)
+        {
+            if (!File.Exists(path)) yield break;
+            foreach (var line in File.ReadAllLines(path))
+            {
+                int eq = line.LastIndexOf('=');
+                if (eq > 0) yield return (line.Substring(0, eq), line.Substring(eq + 1));
+            }
+        }
 
         public static int GetInt(string key) => GetInt(key, 0);
         internal static int GetInt(string key, int defaultValue) => Prefs.TryGetValue(key, out int v) ? v : defaultValue;

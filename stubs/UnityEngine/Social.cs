@@ -39,13 +39,9 @@ namespace UnityEngine
             {
                 if (achievements != null) return achievements;
                 achievements = new List<Achievement>();
-                if (File.Exists(FilePath))
-                    foreach (var line in File.ReadAllLines(FilePath))
-                    {
-                        int eq = line.LastIndexOf('=');
-                        if (eq > 0 && double.TryParse(line.Substring(eq + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out double v))
-                            achievements.Add(new Achievement { id = line.Substring(0, eq), progress = v });
-                    }
+                foreach (var (id, value) in PlayerPrefs.ReadLines(FilePath))
+                    if (double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out double v))
+                        achievements.Add(new Achievement { id = id, progress = v });
                 return achievements;
             }
         }
