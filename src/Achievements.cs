@@ -23,7 +23,6 @@ public class Achievements
 		TenThousandCoins = 2
 	}
 	private string AndroidAchievementPrefix = "YOUR_ACHIEVEMENT_PREFIX_";
-	private AchievementID IDToSync;
 	//Dictionary in near-constant time
 	private Dictionary<AchievementID, Achievement> theAchievements;
 	//On construction, first create dictionary and add a reference to each achievement,
@@ -57,12 +56,11 @@ public class Achievements
 		{
 			return false;
 		}
-		// Only one pending id is kept; a second Achieve before the first callback returns makes
-		// the first callback mark the second id as synced.
-		IDToSync = id;
+		// Each report's callback is given its own id, so callbacks that arrive late mark the
+		// achievement they were sent for.
 		//Report to social 
 		Social.ReportProgress (
-			GetAchievementString(id),100.0f,CheevoCallback);
+			GetAchievementString(id),100.0f,cb => CheevoCallback(id, cb));
 		// The local flag is set at once, whatever the server callback later reports.
 		return theAchievements [id].IsAchieved = true;
 	}
@@ -89,6 +87,8 @@ public class Achievements
 						}
 						else if(!achievement.completed && theAchievements[(AchievementID)j].IsAchieved)
 						{
+							// Cleared so that Achieve reports it again rather than returning at once.
+							theAchievements[(AchievementID)j].IsAchieved = false;
 							Achieve((AchievementID)j);
 						}
 					}
@@ -108,7 +108,7 @@ public class Achievements
 	//The callback method that sets the Synced state of an achievement
 	//At the moment, there is no way to see if cb is false,
 	//It will just return
-	private void CheevoCallback(bool cb)
+	private void CheevoCallback(AchievementID IDToSync, bool cb)
 	{
 		//This should be sufficient because the callback is still executed
 		//Locally, even when everything is false

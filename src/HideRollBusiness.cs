@@ -19,7 +19,11 @@ public class HideRollBusiness : MonoBehaviour
 
 	void OnDisable()
 	{
-		ChangeOffset(0f);
+		// Before Init the width is still 0, and there is nothing to roll back.
+		if(isInit)
+		{
+			ChangeOffset(0f);
+		}
 		
 		nextLevel = 0;
 		currentLevel = 0;
@@ -91,7 +95,8 @@ public class HideRollBusiness : MonoBehaviour
 		if (currentPercent <= percentToMoveTo)
 		{
 			currentPercent += Time.deltaTime / 2;
-			ChangeOffset(currentPercent);
+			// ChangeOffset takes a width and keeps the fraction of it in currentPercent.
+			ChangeOffset(currentPercent * aspectWidth);
 		}
 	}
 	void MoveRollBackward()
@@ -99,7 +104,7 @@ public class HideRollBusiness : MonoBehaviour
 		if (currentPercent >= percentToRevertTo)
 		{
 			currentPercent -= Time.deltaTime / 2;
-			ChangeOffset(currentPercent);
+			ChangeOffset(currentPercent * aspectWidth);
 		}
 	}
 

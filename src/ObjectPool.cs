@@ -101,9 +101,10 @@ public class ObjectPool : MonoBehaviour
             item.OnDespawnedFromPool(this);
             item.ActiveInPool = false;
           }
+        // The stack is rebuilt, since releases out of order can leave it holding an index twice.
+        available[i] = i;
       }
       
-      // Every index in the stack stays valid, so resetting top makes all items free again.
       top = available.Length;
   }
 }

@@ -130,9 +130,8 @@ public class PlatformMeshMaker : MonoBehaviour {
 		// 2.5.
 		totalSize = sizeL + sizeM + sizeR;
 		BoxCollider collider = transform.GetComponent<BoxCollider>();
-		// The centre sits at the middle of the middle piece. That equals the midpoint of the whole
-		// strip only when sizeL equals sizeR.
-		collider.center = new Vector3(sizeL + sizeM / 2, collider.center.y, collider.center.z);
+		// The centre sits at the midpoint of the whole strip.
+		collider.center = new Vector3(totalSize / 2, collider.center.y, collider.center.z);
 		collider.size = new Vector3(sizeL + sizeM + sizeR, collider.size.y, collider.size.z);
 	}
 

@@ -1281,9 +1281,8 @@ public class PlayerActions : MonoBehaviour
 		ProcessPowerupParticleEffects();
 		ProcessCharacterParticleEffects();
 		
-		// A body that is not asleep is woken every frame anyway. A body that is already asleep is
-		// left asleep.
-		if( !this.rigidbody.IsSleeping() )
+		// A body that the physics engine put to sleep is woken, so gravity and contacts go on.
+		if( this.rigidbody.IsSleeping() )
 		{
 			this.rigidbody.WakeUp();
 		}

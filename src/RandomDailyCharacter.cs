@@ -34,13 +34,14 @@ public class RandomDailyCharacter : MonoBehaviour
 		{
 			choseRandomCharacter = false;
 		}
-		else if(lastSavedDay + 1> 366 &&  //If the new year is upon us and it's a leap year, set the boolean to reset the deal
-		   System.DateTime.IsLeapYear(System.DateTime.Today.Year))
+		// The year that ended decides how many days it had.
+		else if(currentDay == 1 && lastSavedDay + 1> 366 &&  //If the new year is upon us and it's a leap year, set the boolean to reset the deal
+		   System.DateTime.IsLeapYear(System.DateTime.Today.Year - 1))
 		{
 			choseRandomCharacter = false;
 		}
-		else if(lastSavedDay + 1 > 365 && //Same as above, but not leap year
-		   !System.DateTime.IsLeapYear(System.DateTime.Today.Year))
+		else if(currentDay == 1 && lastSavedDay + 1 > 365 && //Same as above, but not leap year
+		   !System.DateTime.IsLeapYear(System.DateTime.Today.Year - 1))
 		{
 			choseRandomCharacter = false;
 		}

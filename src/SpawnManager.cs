@@ -159,6 +159,8 @@ public class SpawnManager : MonoBehaviour
 		public void StopGame()
 		{
 				stopGame = true;
+				// A countdown still waiting would start play again; StartGame begins a new one.
+				StopAllCoroutines();
 				ScreenManager.Instance.HideTopBars();
 		}
 

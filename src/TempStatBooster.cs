@@ -74,8 +74,8 @@ public class TempStatBooster
 		else
 			rollsClickedQueue.Clear(); // in case this is being called from a cleanup method
 
-		// Each call adds another handler, so pair it with ResetStatBoost or one click is handled
-		// twice.
+		// Removed first, so a second call without ResetStatBoost still leaves one handler.
+		DragStatRoll.RollClickEvent -= ObtainRollAndId;
 		DragStatRoll.RollClickEvent += ObtainRollAndId;
 
 		isBoosting = true;

@@ -14,15 +14,15 @@ public class TextChangerTEST : MonoBehaviour
 	{
 		if (GUI.Button(new Rect(0, 145, 100, 30), "Finnish"))
 		{
-			LocalizationManager.Instance.ChangeLanguage(Languages.Norwegian);
+			LocalizationManager.Instance.ChangeLanguage(Languages.Finnish);
 		}
 		if (GUI.Button(new Rect(0, 180, 100, 30), "French"))
 		{
-			LocalizationManager.Instance.ChangeLanguage(Languages.Spanish);
+			LocalizationManager.Instance.ChangeLanguage(Languages.French);
 		}
 		if (GUI.Button(new Rect(0, 215, 100, 30), "German"))
 		{
-			LocalizationManager.Instance.ChangeLanguage(Languages.Swedish);
+			LocalizationManager.Instance.ChangeLanguage(Languages.German);
 		}
 	}
 }

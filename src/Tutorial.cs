@@ -57,6 +57,7 @@ public class Tutorial : MonoBehaviour
     private GameObject leftHand;
     private GameObject rightHand;
 	public GameObject coinInstruction;
+    private Vector3 coinInstructionScale;
 
     /// <summary>
     /// Each counter runs from its show or hide time down to 0; a side counts as hidden only when
@@ -126,6 +127,8 @@ public class Tutorial : MonoBehaviour
             rightHandTapSpot = rightHandParent.transform.GetChild(0).gameObject;
             leftHand = leftHandTapSpot.transform.GetChild(0).gameObject;
             rightHand = rightHandTapSpot.transform.GetChild(0).gameObject;
+            // The coin instruction's full scale, taken before any tween changes it
+            coinInstructionScale = coinInstruction.transform.localScale;
             // Set the starting counter
             leftPanelShowCtr = 0;
             leftPanelShowing = false;
@@ -507,9 +510,9 @@ public class Tutorial : MonoBehaviour
         /// </summary>
         private IEnumerator animateLastPanelOut()
         {
-            // The original scale is restored after the shrink, so the next ScaleFrom grows back to
-            // full size.
-            Vector3 maxScale = coinInstruction.transform.localScale;
+            // The full scale taken at Start is restored after the shrink, so the next ScaleFrom grows
+            // back to full size even when the panel was hidden while still growing.
+            Vector3 maxScale = coinInstructionScale;
             iTween.ScaleTo(coinInstruction, iTween.Hash("scale", Vector3.zero, "time", 0.25f, "ease", iTween.EaseType.easeOutCubic));
             yield return new WaitForSeconds(0.25f);
             coinInstruction.transform.localScale = maxScale;

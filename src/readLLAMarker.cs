@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -11,11 +12,11 @@ public class readLLAMarker : metaioCallback
 		string[] values = trackingEvent.Split(',');
 		//Expecting 4 values: longitude, latitude, altitude, accuracy
 		if(values.Length == 4) { //Success
-			// float.Parse uses the current culture and throws on malformed text.
-			float longitude = float.Parse(values[0]);
-			float latitude = float.Parse(values[1]);
-			float altitude = float.Parse(values[2]);
-			float accuracy = float.Parse(values[3]);
+			// The values have a decimal point whatever the device's culture; malformed text throws.
+			float longitude = float.Parse(values[0], CultureInfo.InvariantCulture);
+			float latitude = float.Parse(values[1], CultureInfo.InvariantCulture);
+			float altitude = float.Parse(values[2], CultureInfo.InvariantCulture);
+			float accuracy = float.Parse(values[3], CultureInfo.InvariantCulture);
 			
 			// A negative accuracy is treated as no fix, and the location is left unchanged.
 			if(accuracy >= 0f){ 

@@ -202,6 +202,11 @@ namespace UnityEngine
             foreach (var co in coroutines) if (co.owner.go == go) co.done = true;
         }
 
+        internal static void StopCoroutines(Component owner)
+        {
+            foreach (var co in coroutines) if (co.owner == owner) co.done = true;
+        }
+
         // ---- destroy ----
 
         internal static void QueueDestroy(Object obj)
@@ -248,7 +253,7 @@ namespace UnityEngine
             c.destroyed = true;
             c.go.components.Remove(c);
             components.Remove(c);
-            foreach (var co in coroutines) if (co.owner == c) co.done = true;
+            StopCoroutines(c);
         }
 
         // ---- the frame ----

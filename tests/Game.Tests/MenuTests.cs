@@ -321,13 +321,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void DailyCharacter_AfterTheYearsLastDay_PicksTheOnlyLockedCharacterInItsPool()
+		public void DailyCharacter_PicksTheOnlyLockedCharacterInItsPool()
 		{
 			string data = GameSession.Start(frames: 200);
+			int today = DateTime.Now.DayOfYear;
 			foreach (CharacterIDs id in Enum.GetValues<CharacterIDs>().Where(id => id != CharacterIDs.nine))
 				Player.UnlockCharacter(id);
 			Player.Save();
-			StartAtCharSelectSavedOn(data, 366);
+			StartAtCharSelectSavedOn(data, today == 1 ? 366 : today - 1);
 			Assert.Equal("Character_Select_Char_9", Texture("CharMenu(Clone)/RandomCharButton"));
 			Assert.True(GameSession.Find<CharacterButton>(Chars + "9").randomChoice);
 		}

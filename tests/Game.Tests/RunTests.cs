@@ -134,6 +134,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void Tutorial_TheTimeCapWithTheRightPanelUp_EndsItAndLeavesTheCoinInstructionItsFullSize()
+		{
+			ClickRun();
+			Runtime.Frames(20);
+			Vector3 full = GameSession.Find<Transform>("Tutorial/CoinInstruction").localScale;
+			Tap(0.25f);
+			Runtime.Frames(300);
+			Assert.False(SpawnEngine.Instance.TutorialShowing);
+			Assert.Null(Runtime.Find("Tutorial/CoinInstruction"));
+			Assert.Equal(full, GameSession.Find<Transform>("Tutorial/CoinInstruction").localScale);
+		}
+
+		[Fact]
 		public void Jumps_TapHoldAndDoubleJumpRiseAndLandBackOnTheGround()
 		{
 			StartRun(StatIDs.Jump, 1);
