@@ -334,6 +334,45 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TextRenderers_ATripAwayAndBackKeepsOnePoolOfQuadsAndOneLanguageHandlerEach()
+		{
+			StartAtCharSelect();
+			Click("OptionsButton(Clone)");
+			Transform title = GameSession.Find<Transform>(Options + "Title");
+			(int, int) before = (LanguageHandlers(), title.childCount);
+			Click(Options + "BackButton", "OptionsButton(Clone)");
+			Assert.Equal(before, (LanguageHandlers(), title.childCount));
+		}
+
+		static int LanguageHandlers() => ((Delegate)typeof(LocalizationManager).GetField("ChangedLanguageEvent", BindingFlags.NonPublic | BindingFlags.Instance)
+			.GetValue(LocalizationManager.Instance)).GetInvocationList().Length;
+
+		[Fact]
+		public void TextRenderer_TextTooLongKeepsItsFittedSizeWhenDrawnAgain_CentredTextIsCentredInTheDoubleSizeFonts()
+		{
+			StartAtCharSelect();
+			Click("OptionsButton(Clone)");
+			TextRenderer title = GameSession.Find<TextRenderer>(Options + "Title");
+			float[] widths = Enumerable.Range(0, 2).Select(_ =>
+			{
+				title.ClearText();
+				title.RenderText(StringNames.END, "0123456789 0123456789 0123456789");
+				return DrawnQuads(title.transform)[0].localScale.x;
+			}).ToArray();
+			Assert.Equal(widths[0], widths[1]);
+
+			// The power-up banner centres its text; French draws the international font at twice the size.
+			Click(Options + "French");
+			SpawnManager.Instance.MainPowerupBanner.Show(PowerupBanner.PowerupIcon.Crash);
+			Transform text = GameObject.Find("PowerupBanner/Text").transform;
+			float[] xs = DrawnQuads(text).Select(q => q.position.x).ToArray();
+			Assert.Equal(5, xs.Length);
+			Assert.Equal(text.position.x, (xs[0] + xs[4] + xs[1] - xs[0]) / 2, 4);
+		}
+
+		static Transform[] DrawnQuads(Transform text) => Enumerable.Range(0, text.childCount).Select(i => text.GetChild(i)).Where(q => q.renderer.enabled).ToArray();
+
+		[Fact]
 		public void Languages_EachHasATranslatedLinePerStringThatItsFontDraws()
 		{
 			StartAtCharSelect();

@@ -74,6 +74,11 @@ namespace Game.Tests
 			Assert.Equal(Languages.French, LocalizationManager.Instance.CurrentLanguage);
 			Assert.Contains("Jouer", GameSession.ShownTexts());
 			Assert.DoesNotContain("Play", GameSession.ShownTexts());
+			// Music switched back on from the options plays the menu music.
+			GameSession.Click("PlayButton");
+			GameSession.Click("OptionsButton(Clone)");
+			GameSession.Click("OptionsMenu(Clone)/MusicButton");
+			Assert.Equal(new[] { "BGM_Main_Menu" }, Runtime.PlayingLoopClips());
 		}
 	}
 }

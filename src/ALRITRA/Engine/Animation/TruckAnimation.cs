@@ -25,12 +25,12 @@ public class TruckAnimation : MonoBehaviour
 		
 		if (currentTime >= (1.0f / 24.0f)) {
 			currentTime = 0;
-			// Because the counter is raised after this reset, index 0 is only shown before the
-			// first tick; later cycles run 1 to Length-1.
-			if (texNumCounter >= truckTextures.Length - 1) {
+			// The counter is raised first and wraps to 0 past the last texture, so every cycle
+			// shows all of them.
+			texNumCounter++;
+			if (texNumCounter >= truckTextures.Length) {
 				texNumCounter = 0;
 			}
-			texNumCounter++;
 			Animate ();
 		}
 	

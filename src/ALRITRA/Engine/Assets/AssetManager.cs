@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Globalization;
 using System.Collections.Generic;
 using UnityEngine;
 using ALRITRA.Engine.Animation;
@@ -90,8 +91,8 @@ namespace ALRITRA.Engine.Assets
 			CharacterStats.CharacterIDs characterID)
 		{
 			// Asking again for the current character returns the cached sequences without
-			// reloading anything.
-			if(characterID == this.characterID)
+			// reloading anything, once they are cached.
+			if(characterID == this.characterID && characterSequences.ContainsKey(characterID))
 			{
 				return characterSequences[characterID];
 			}
@@ -351,19 +352,20 @@ namespace ALRITRA.Engine.Assets
 		/// <summary>
 		/// Reads exactly nine lines, in this order: index, rect x, y, w, h, offset x, y, degrees x,
 		/// y. Convert turns a missing line (null) into 0. Text that is not a number throws
-		/// FormatException. Numbers are parsed with the current culture.
+		/// FormatException. Numbers are parsed with the invariant culture, so a dot is the decimal
+		/// point on every device.
 		/// </summary>
 		private void addFrameToSequence(PersistentSequences sequence, StringReader reader, string textureName)
 		{
-			int frameIndex = Convert.ToInt32(reader.ReadLine());
-			float rX = Convert.ToSingle(reader.ReadLine());
-			float rY = Convert.ToSingle(reader.ReadLine());
-			float rW = Convert.ToSingle(reader.ReadLine());
-			float rH = Convert.ToSingle(reader.ReadLine());
-			float offsetX = Convert.ToSingle(reader.ReadLine());
-			float offsetY = Convert.ToSingle(reader.ReadLine());
-			float xDegree = Convert.ToSingle(reader.ReadLine());
-			float yDegree = Convert.ToSingle(reader.ReadLine());
+			int frameIndex = Convert.ToInt32(reader.ReadLine(), CultureInfo.InvariantCulture);
+			float rX = Convert.ToSingle(reader.ReadLine(), CultureInfo.InvariantCulture);
+			float rY = Convert.ToSingle(reader.ReadLine(), CultureInfo.InvariantCulture);
+			float rW = Convert.ToSingle(reader.ReadLine(), CultureInfo.InvariantCulture);
+			float rH = Convert.ToSingle(reader.ReadLine(), CultureInfo.InvariantCulture);
+			float offsetX = Convert.ToSingle(reader.ReadLine(), CultureInfo.InvariantCulture);
+			float offsetY = Convert.ToSingle(reader.ReadLine(), CultureInfo.InvariantCulture);
+			float xDegree = Convert.ToSingle(reader.ReadLine(), CultureInfo.InvariantCulture);
+			float yDegree = Convert.ToSingle(reader.ReadLine(), CultureInfo.InvariantCulture);
 
 			// Frame takes the degrees before the offsets, which differs from the order in the
 			// file.
@@ -446,39 +448,39 @@ namespace ALRITRA.Engine.Assets
 						switch(frameProcess)
 						{
 						case 0:
-							frameIndex = Convert.ToInt32(lineHolder[i]);
+							frameIndex = Convert.ToInt32(lineHolder[i], CultureInfo.InvariantCulture);
 							frameProcess += 1;
 							break;
 						case 1:
-							rectX = (float)Convert.ToDouble(lineHolder[i]);
+							rectX = (float)Convert.ToDouble(lineHolder[i], CultureInfo.InvariantCulture);
 							frameProcess += 1;
 							break;
 						case 2:
-							rectY = (float)Convert.ToDouble(lineHolder[i]);
+							rectY = (float)Convert.ToDouble(lineHolder[i], CultureInfo.InvariantCulture);
 							frameProcess += 1;
 							break;
 						case 3:
-							rectW = (float)Convert.ToDouble(lineHolder[i]);
+							rectW = (float)Convert.ToDouble(lineHolder[i], CultureInfo.InvariantCulture);
 							frameProcess += 1;
 							break;
 						case 4:
-							rectH = (float)Convert.ToDouble(lineHolder[i]);
+							rectH = (float)Convert.ToDouble(lineHolder[i], CultureInfo.InvariantCulture);
 							frameProcess += 1;
 							break;
 						case 5:
-							offsetX = (float)Convert.ToDouble(lineHolder[i]);
+							offsetX = (float)Convert.ToDouble(lineHolder[i], CultureInfo.InvariantCulture);
 							frameProcess += 1;
 							break;
 						case 6:
-							offsetY = (float)Convert.ToDouble(lineHolder[i]);
+							offsetY = (float)Convert.ToDouble(lineHolder[i], CultureInfo.InvariantCulture);
 							frameProcess += 1;
 							break;
 						case 7:
-							xDegree = (float)Convert.ToDouble(lineHolder[i]);
+							xDegree = (float)Convert.ToDouble(lineHolder[i], CultureInfo.InvariantCulture);
 							frameProcess += 1;
 							break;
 						case 8:
-							yDegree = (float)Convert.ToDouble(lineHolder[i]);
+							yDegree = (float)Convert.ToDouble(lineHolder[i], CultureInfo.InvariantCulture);
 							frameProcess += 1;
 							readFrames = false;
 							break;

@@ -226,10 +226,8 @@ namespace ALRITRA.Engine.Audio
 			playingBG = PlayerManager.Instance.PlayerSettings.SoundSettings;
 			playingSFX = PlayerManager.Instance.PlayerSettings.SFXSettings;
 			
-			if ( playingBG )
-			{
-				PlayBackgroundMusic(SoundFiles.BGM_Main_Menu);
-			}
+			// Called with music off too: the file is recorded, so ToggleBG starts the menu music.
+			PlayBackgroundMusic(SoundFiles.BGM_Main_Menu);
 
 			environment = null;
 		}

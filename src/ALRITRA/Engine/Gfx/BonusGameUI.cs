@@ -87,7 +87,7 @@ namespace ALRITRA.Engine.Gfx
 
             // The camera starts at the top of its range before any focus object exists.
             camPos = camTarget = 1.0f;
-            UpdateCameraPos(CAMERA_TOP);
+            UpdateCameraPos(camPos);
 
             showAwardCtr = 0.0f;
             showAwardAmount = 0;

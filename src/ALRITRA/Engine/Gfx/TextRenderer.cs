@@ -27,6 +27,7 @@ namespace ALRITRA.Engine.Gfx
 		public float lineLength;
 		public bool multiLine;
 		private float additionalScaling = 1f;
+		private float languageScaling = 1f;
 		
         public const int AlignNone = 0;
         public const int AlignLeft = 1;
@@ -38,17 +39,25 @@ namespace ALRITRA.Engine.Gfx
 
         public void OnEnable()
         {
-            // The subscription is made on every enable and is never removed in this class.
+            // The subscription is made on every enable and removed in OnDisable.
             LocalizationManager.Instance.ChangedLanguageEvent += LanguageChangedCallback;
+
+            // The quads an earlier enable built are destroyed before the new pool is made.
+            if (quads != null)
+            {
+                foreach (GameObject q in quads)
+                {
+                    Destroy(q);
+                }
+            }
 
             // create qauds for any characters
             quads = new GameObject[maxChars];
 
 			// setup unity layer
 			int layerID = -1;
-			// An empty name is not null, so NameToLayer gives -1 here and assigning -1 as a layer
-			// throws.
-			if(layerName != null)
+			// An empty name, like a missing one, leaves the layer as it is.
+			if(!string.IsNullOrEmpty(layerName))
 			{
 				layerID = LayerMask.NameToLayer( layerName );
 				gameObject.layer = layerID;
@@ -87,7 +96,7 @@ namespace ALRITRA.Engine.Gfx
                 ch.AddComponent(typeof (MeshFilter));
 				ch.AddComponent(typeof (MeshRenderer));
 			
-				if(layerName != null)
+				if(!string.IsNullOrEmpty(layerName))
                 {
 					ch.layer = layerID;
 				}
@@ -114,6 +123,11 @@ namespace ALRITRA.Engine.Gfx
 
             quadPen = 0;
 			Localize();
+        }
+
+        public void OnDisable()
+        {
+            LocalizationManager.Instance.ChangedLanguageEvent -= LanguageChangedCallback;
         }
 		
 		public void SetLayer( int layer )
@@ -161,17 +175,17 @@ namespace ALRITRA.Engine.Gfx
             {
                 fontSheet.mainTexture = LocalizationManager.Instance.GetFonttexture(FontTypes.English);
 				// Non-English sheets are drawn at twice the scale.
-				additionalScaling = 1f * scale;
+				languageScaling = 1f * scale;
             }
 			else if (LocalizationManager.Instance.CurrentLanguage == Languages.Japanese || LocalizationManager.Instance.CurrentLanguage == Languages.Korean)
 			{
 				fontSheet.mainTexture = LocalizationManager.Instance.GetFonttexture(FontTypes.Eastern);
-				additionalScaling = scale * (float)2;
+				languageScaling = scale * (float)2;
 			}
             else
             {
 				fontSheet.mainTexture = LocalizationManager.Instance.GetFonttexture(FontTypes.International);
-				additionalScaling = scale * (float)2;
+				languageScaling = scale * (float)2;
             }
 
             // Re-renders the text it last drew, so a language switch updates the string in place.
@@ -197,9 +211,9 @@ namespace ALRITRA.Engine.Gfx
             // offset position to accommodate text alignment
             // get scaling factor if we need to
 			float uns;
-            // The result replaces additionalScaling, so each call builds on the previous scale.
-            // For example, 2 shrunk to fit by 0.5 gives 1, and the next call starts from 1.
-            additionalScaling = DetermineScaling(fullString, additionalScaling, out uns);
+            // Each call starts from the language's scale, so repeated calls do not shrink further.
+            // For example, 2 shrunk to fit by 0.5 gives 1, and the next call starts from 2 again.
+            additionalScaling = DetermineScaling(fullString, languageScaling, out uns);
 
             float height = GetStringHeight(fullString);
 
@@ -242,8 +256,8 @@ namespace ALRITRA.Engine.Gfx
             }
 
 
-            // x is multiplied by additionalScaling twice, once inside currentScale and once here.
-            xOffset *= currentScale.x*additionalScaling;
+            // additionalScaling is already inside currentScale.
+            xOffset *= currentScale.x;
             yOffset *= currentScale.y;
             currentPos.x += xOffset;
             currentPos.y += yOffset;

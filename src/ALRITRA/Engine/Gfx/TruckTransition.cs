@@ -13,7 +13,14 @@ namespace ALRITRA.Engine.Gfx
         private TruckCameraZoom truckCamZoom;
 
         private float doubleTransitionSpeed;
+        private float normalTransitionSpeed;
 
+
+        // The inspector's speed, kept before any transition can change it.
+        void Awake()
+        {
+            normalTransitionSpeed = transitionSpeed;
+        }
 
         // Use this for initialization
         void Start()
@@ -47,8 +54,8 @@ namespace ALRITRA.Engine.Gfx
             // The object must be activated before the base call, because an inactive object gets
             // no FixedUpdate calls.
             gameObject.SetActive(true);
-            // The faster speed is only stored when the game is paused or the player is dead. It
-            // then persists for later transitions.
+            // The faster speed is only used when the game is paused or the player is dead; other
+            // transitions run at the normal speed.
             if (PlayerActions.Instance.PausedGame)
             {
                 transitionSpeed = doubleTransitionSpeed;
@@ -56,6 +63,10 @@ namespace ALRITRA.Engine.Gfx
             else if (PlayerActions.Instance.IsDeadAndFinishedAnimation)
             {
                 transitionSpeed = doubleTransitionSpeed;
+            }
+            else
+            {
+                transitionSpeed = normalTransitionSpeed;
             }
 
             base.BeginEnterTransition();

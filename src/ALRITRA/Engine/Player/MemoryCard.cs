@@ -191,7 +191,7 @@ namespace ALRITRA.Engine.Player
         /// <summary>
         /// Same layout as Load, but read from the bundled Default asset rather than the save file.
         /// </summary>
-        public void LoadDefaultSave(CharacterStats characterStats, Inventory inventory, Settings settings, CharacterStats.CharacterIDs selectedCharacter, long highscore, ScannedCoins scannedCoins)
+        public void LoadDefaultSave(CharacterStats characterStats, Inventory inventory, Settings settings, ref CharacterStats.CharacterIDs selectedCharacter, ref long highscore, ScannedCoins scannedCoins)
         {
             UnityEngine.TextAsset textAsset = UnityEngine.Resources.Load("Text_Assets/Settings/Default") as UnityEngine.TextAsset;
             // Only logs; a missing asset still throws at textAsset.bytes below.
