@@ -71,7 +71,7 @@ public class GameParticleEngine : ParticleEngine
 
 		fishBowl1Id = AddParticleInfo(85, 51, 95, 58);
 		fishBowl2Id = AddParticleInfo(105, 32, 120, 44);
-		fishBowl3Id = AddParticleInfo(109, 65, 17, 79);
+		fishBowl3Id = AddParticleInfo(109, 65, 127, 79);
 
 		trashRat1Id = AddParticleInfo(156, 51, 166, 58);
 		trashRat2Id = AddParticleInfo(177, 32, 192, 44);
@@ -87,7 +87,7 @@ public class GameParticleEngine : ParticleEngine
 
 		spewster1Id = AddParticleInfo(14, 126, 24, 133);
 		spewster2Id = AddParticleInfo(35, 108, 50, 120);
-		spewster3Id = AddParticleInfo(39, 141, 257, 155);
+		spewster3Id = AddParticleInfo(39, 141, 57, 155);
 
 		stickyPop1Id = AddParticleInfo(95, 129, 105, 136);
 		stickyPop2Id = AddParticleInfo(116, 110, 126, 117);
@@ -113,7 +113,7 @@ public class GameParticleEngine : ParticleEngine
 		trashapillar2Id = AddParticleInfo(115, 169, 125, 176);
 		trashapillar3Id = AddParticleInfo(119, 202, 129, 209);
 
-		wastedBanana1Id = AddParticleInfo(168, 293, 178, 200);
+		wastedBanana1Id = AddParticleInfo(168, 193, 178, 200);
 		wastedBanana2Id = AddParticleInfo(189, 174, 199, 181);
 		wastedBanana3Id = AddParticleInfo(193, 207, 203, 214);
 

@@ -160,15 +160,18 @@ public class Particle {
 	}
 
 	public void Update() {
+		// A free or destroyed particle stays as Destroy left it.
+		if(!active) return;
+
 		float LifeTimer = Time.deltaTime;
 
 		// During the intro delay the particle is hidden and ticks no effects. Any overshoot is
-		// carried forward, for example an intro at -0.01 with dt 0.03 leaves 0.02 to age the
-		// particle.
+		// carried forward, for example an intro at 0.01 with dt 0.03 ends at -0.02 and leaves 0.02
+		// to age the particle.
 		if( lifeIntro > 0 ) {
 			lifeIntro -= Time.deltaTime;
 			if(lifeIntro <= 0) {
-				LifeTimer += lifeIntro;
+				LifeTimer = -lifeIntro;
 				quad.renderer.enabled = true;
 			}else{
 				return;
@@ -220,7 +223,7 @@ public class Particle {
 	public Component InstallComponentOnQuad(System.Type componentType) {
 		UninstallComponentFromQuad();
 		quadComponent = quad.AddComponent(componentType);
-		quadComponent.transform.parent = quadComponent.transform;
+		quadComponent.transform.parent = wrapper.transform;
 		return quadComponent;
 	}
 
@@ -426,7 +429,8 @@ public int CreateParticle(int infoId, float lifeTime, Vector3 position, Quaterni
 		p.infoId = infoId;
 		// The sheet material is assigned for every new particle. Reading renderer.material
 		// afterwards in Unity gives the renderer its own material instance, which is then given
-		// the unlit shader.
+		// the unlit shader; the instance the slot's last particle made is destroyed first.
+		Object.Destroy(p.quad.renderer.material);
 		p.quad.renderer.material = particleSheet as Material;
 		p.quad.renderer.material.shader = Shader.Find("Unlit/UnlitAlphaDiffuse");
 		p.UniformScale = 1f;
@@ -448,7 +452,8 @@ public int CreateParticle(int infoId, float lifeTime, Vector3 position, Quaterni
 		p.wrapper.transform.localRotation = rotation;
 		p.wrapper.transform.localScale = scale;
 
-		p.quad.renderer.enabled = true;
+		// A particle with an intro delay stays hidden until the delay ends.
+		p.quad.renderer.enabled = lifeIntro <= 0;
 		p.active = true;
 
 		return curAvail + 1;
@@ -566,9 +571,9 @@ public static void InitTranslateEffect(Particle particle, int effectId, float x,
 	EffectData effect = particle.GetEffectData(effectId);
 	if(effect != null) {
 		effect.tick = TickTranslateEffect;
-		effect.valueFloat[VAR_TRANSLATE_X0] = particle.wrapper.transform.position.x;
-		effect.valueFloat[VAR_TRANSLATE_Y0] = particle.wrapper.transform.position.y;
-		effect.valueFloat[VAR_TRANSLATE_Z0] = particle.wrapper.transform.position.z;
+		effect.valueFloat[VAR_TRANSLATE_X0] = particle.wrapper.transform.localPosition.x;
+		effect.valueFloat[VAR_TRANSLATE_Y0] = particle.wrapper.transform.localPosition.y;
+		effect.valueFloat[VAR_TRANSLATE_Z0] = particle.wrapper.transform.localPosition.z;
 		effect.valueFloat[VAR_TRANSLATE_X] = x;
 		effect.valueFloat[VAR_TRANSLATE_Y] = y;
 		effect.valueFloat[VAR_TRANSLATE_Z] = z;
@@ -587,11 +592,10 @@ public static void InitGravityBasedEffect(Particle particle, int effectId, float
 }
 
 /// <summary>
-/// The alpha runs from 1 to 0 over the lifetime, and the stored start and end alphas are not read
-/// here.
+/// The alpha runs from the stored start alpha to the end alpha over the lifetime.
 /// </summary>
 public static void TickFadeEffect(Particle particle, EffectData data, float t) {
-	particle.quad.renderer.material.color = new Color(1,1,1,1-t);
+	particle.quad.renderer.material.color = new Color(1,1,1,Mathf.Lerp(data.valueFloat[VAR_FADE_START_ALPHA], data.valueFloat[VAR_FADE_END_ALPHA], t));
 }
 
 public static void TickScaleEffect(Particle particle, EffectData data, float t) {
