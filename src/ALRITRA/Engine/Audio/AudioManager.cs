@@ -252,7 +252,7 @@ namespace ALRITRA.Engine.Audio
 				AudioSource audioSource = GetSoundChannel(fileToPlay);
 
 				audioSource.Stop();
-				audioSource.clip = audioClips[fileToPlay] as AudioClip;
+				audioSource.clip = audioClips[fileToPlay];
 				audioSource.Play();
 				audioSource.loop = true;
 			}
@@ -270,7 +270,7 @@ namespace ALRITRA.Engine.Audio
 
 				audioSource.Stop ();
 
-				audioSource.PlayOneShot( audioClips[ fileToPlay ] as AudioClip );
+				audioSource.PlayOneShot( audioClips[ fileToPlay ] );
 			}
 		}
 		

@@ -478,12 +478,12 @@ namespace ALRITRA.Engine.BonusGame
 
 						// 0.0 means beginning of move, 1.0 means on target
 						// This is a projection of the BAd vector onto AB
-						float t = Vector3.Dot(obstructionPos - circlePos, circleMove) / (float)circleMove.sqrMagnitude;
+						float t = Vector3.Dot(obstructionPos - circlePos, circleMove) / circleMove.sqrMagnitude;
 
 						// Determine projected point on line, circle's position at point of collision
 						Vector3 p1 = circlePos + circleMove * t;
 						// p1->circlePos
-						float distP = (float)(p1 - circlePos).magnitude;
+						float distP = (p1 - circlePos).magnitude;
 
 						// P1 vs. Occlusion
 						float distOcc = (p1 - obstructionPos).sqrMagnitude;

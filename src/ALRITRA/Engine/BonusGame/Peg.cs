@@ -129,14 +129,14 @@ namespace ALRITRA.Engine.BonusGame
 						if (ctrIn < BOUNCE_TIME_1)
 						{
 								// Stage 1
-								float t = (float)(ctrIn) / (float)BOUNCE_TIME_1;
+								float t = ctrIn / BOUNCE_TIME_1;
 								return MathFx.Lerp(1f, BOUNCE_SCALE_MAX, t);
 						}
 						else
 						{
 								// Stage 2
 								float ctr2 = BOUNCE_TIME_2 - bounceCtr; // Counter 0 to BOUNCE_TIME_2
-								float t = (float)(ctr2) / (float)BOUNCE_TIME_2;
+								float t = ctr2 / BOUNCE_TIME_2;
 								return MathFx.Lerp(BOUNCE_SCALE_MAX, 1f, t);
 						}
 				}

@@ -319,7 +319,7 @@ namespace ALRITRA.Engine.Gfx
             {
                 // Each platform child's first child must carry a PlatformMeshMaker, or this
                 // throws.
-                PlatformMeshMaker pmm = ((GameObject)this.PlatformParent.transform.GetChild(i).GetChild(0).gameObject).GetComponent<PlatformMeshMaker>();
+                PlatformMeshMaker pmm = this.PlatformParent.transform.GetChild(i).GetChild(0).gameObject.GetComponent<PlatformMeshMaker>();
                 pmm.ChangeToNewTexture(newTexturePath, style);
             }
         }

@@ -37,8 +37,8 @@ namespace ALRITRA.Engine.Gfx
         private void OnEnable()
         {
             // Child 0 must be the used-up overlay and child 1 the lock icon.
-            this.trashedPlane = (Transform)this.transform.GetChild(0).GetComponent<Transform>();
-            this.trashLock = (Transform)this.transform.GetChild(1).GetComponent<Transform>();
+            this.trashedPlane = this.transform.GetChild(0).GetComponent<Transform>();
+            this.trashLock = this.transform.GetChild(1).GetComponent<Transform>();
 
             bool thisCharUnlocked = PlayerManager.Instance.GetCharacterStats(thisCharacterID).IsUnlocked;
             bool displayTrashLock = false;

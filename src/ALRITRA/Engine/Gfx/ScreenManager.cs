@@ -182,7 +182,7 @@ namespace ALRITRA.Engine.Gfx
 		}
 		private void SwitchGUIStuff(UIScreen currentScreen)
 		{
-			if((byte)currentScreen == 0) //Main Menu
+			if(currentScreen == UIScreen.Main) //Main Menu
 			{	
 				HideTopBars ();
 				HideScanHelp ();
@@ -238,53 +238,53 @@ namespace ALRITRA.Engine.Gfx
 		public void HideTopBars()
 		{
 			// Slot 0 is the currency bar and slot 1 is the runner bar.
-			_gameGUI[(byte)0].SetActive(false);
-			_gameGUI[(byte)1].SetActive(false);
+			_gameGUI[0].SetActive(false);
+			_gameGUI[1].SetActive(false);
 		}
 		public void ShowBuyScanCharacter()
 		{
-			_gameGUI[(byte)4].SetActive(true);		
+			_gameGUI[4].SetActive(true);		
 			ShowHelp ();
 		}
 		public void HideBuyScanCharacter()
 		{
-			_gameGUI[(byte)4].SetActive(false);
+			_gameGUI[4].SetActive(false);
 		}
 		public void ShowHelpMenu()
 		{
 			// z = -4 is set before showing, so the help shows at that depth.
-			_gameGUI[(byte)6].transform.localPosition = new Vector3(0,0,-4);
-			_gameGUI[(byte)6].SetActive (true);
+			_gameGUI[6].transform.localPosition = new Vector3(0,0,-4);
+			_gameGUI[6].SetActive (true);
 		}
 		public void HideHelpMenu()
 		{
-			_gameGUI[(byte)6].SetActive (false);
+			_gameGUI[6].SetActive (false);
 		}
 		public void ShowBonusGame()
 		{
 			AudioManager.Instance.PlayBackgroundMusic(AudioManager.SoundFiles.BGM_Alt_Run);
-			_gameGUI[(byte)7].SetActive (true);
+			_gameGUI[7].SetActive (true);
 			// Activate first, because GetComponentInChildren skips inactive objects by default.
-			_gameGUI[(byte)7].GetComponentInChildren<BonusGameUI>().Show();
+			_gameGUI[7].GetComponentInChildren<BonusGameUI>().Show();
 		}
 		public void HideBonusGame()
 		{
 			AudioManager.Instance.PlayBackgroundMusic(AudioManager.SoundFiles.BGM_Main_Menu);
 			// Hide runs before deactivation for the same reason.
-			_gameGUI[(byte)7].GetComponentInChildren<BonusGameUI>().Hide();
-			_gameGUI[(byte)7].SetActive (false);
+			_gameGUI[7].GetComponentInChildren<BonusGameUI>().Hide();
+			_gameGUI[7].SetActive (false);
 		}
 		public void ChangeTopCurrencyBar(bool inRun)
 		{
 			if(!inRun)
 			{
-				_gameGUI[(byte)1].SetActive(false);
-				_gameGUI[(byte)0].SetActive(true);
+				_gameGUI[1].SetActive(false);
+				_gameGUI[0].SetActive(true);
 			}
 			else
 			{
-				_gameGUI[(byte)0].SetActive(false);
-				_gameGUI[(byte)1].SetActive(true);
+				_gameGUI[0].SetActive(false);
+				_gameGUI[1].SetActive(true);
 			}
 		}
 		
@@ -293,33 +293,33 @@ namespace ALRITRA.Engine.Gfx
 		/// </summary>
 		public void ShowHelp()
 		{
-			_gameGUI[(byte)2].SetActive(true);
-			_gameGUI[(byte)3].SetActive(false);
+			_gameGUI[2].SetActive(true);
+			_gameGUI[3].SetActive(false);
 		}
 		private void ShowScan()
 		{
-			_gameGUI[(byte)3].SetActive(true);
-			_gameGUI[(byte)2].SetActive(false);
+			_gameGUI[3].SetActive(true);
+			_gameGUI[2].SetActive(false);
 		}
 		private void HideScanHelp()
 		{
-			_gameGUI[(byte)2].SetActive(false);
-			_gameGUI[(byte)3].SetActive(false);
+			_gameGUI[2].SetActive(false);
+			_gameGUI[3].SetActive(false);
 		}
 		public void ShowScanHelp()
 		{
-			_gameGUI[(byte)2].SetActive(true);
-			_gameGUI[(byte)3].SetActive(true);
+			_gameGUI[2].SetActive(true);
+			_gameGUI[3].SetActive(true);
 		}
 
 		public void HideOptions()
 		{
-			_gameGUI[(byte)5].SetActive(false);
+			_gameGUI[5].SetActive(false);
 		}
 
 		private void ShowOptions()
 		{
-			_gameGUI[(byte)5].SetActive(true);
+			_gameGUI[5].SetActive(true);
 		}
 
 		public void HideCreditsScreen()
