@@ -130,7 +130,7 @@ namespace ALRITRA.Engine.Gfx
                 float y = focusObject.transform.localPosition.y;
                 // Maps the board height 0 to 5 onto camera targets 0 to 1, clamped in
                 // SetCameraTarget.
-                float pos = focusObject.transform.localPosition.y / GAME_BOARD_VIEW_TOP;
+                float pos = y / GAME_BOARD_VIEW_TOP;
                 SetCameraTarget(pos);
             }
 

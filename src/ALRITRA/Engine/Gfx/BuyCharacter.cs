@@ -41,10 +41,9 @@ namespace ALRITRA.Engine.Gfx
         {
             Inventory inv = PlayerManager.Instance.GetInventory();
 
-            // This holds the premium balance, not the price.
-            int price = inv.GetBalance(Inventory.Currencies.Premium);
+            int balance = inv.GetBalance(Inventory.Currencies.Premium);
 
-            if (price >= CHAR_PRICE)
+            if (balance >= CHAR_PRICE)
             {
                 // The unlock, the charge and the save happen together, so the purchase is stored
                 // before the screen changes.

@@ -46,7 +46,7 @@ namespace ALRITRA.Engine.Gfx
         {
             Inventory inv = PlayerManager.Instance.GetInventory();
 
-            int price = inv.GetBalance(Inventory.Currencies.Standard);
+            int balance = inv.GetBalance(Inventory.Currencies.Standard);
             byte currentLevel = PlayerManager.Instance.SelectedCharacterStats.GetStatLevel(thisStat);
 
             // check the currency and stat level
@@ -56,7 +56,7 @@ namespace ALRITRA.Engine.Gfx
                 // costs 2100 to reach 2.
                 case 0:
 
-                    if (price >= BuyStat.LEVEL_ONE_PRICE)
+                    if (balance >= BuyStat.LEVEL_ONE_PRICE)
                     {
                         BoughtStat(currentLevel, BuyStat.LEVEL_ONE_PRICE);
                     }
@@ -67,7 +67,7 @@ namespace ALRITRA.Engine.Gfx
 
                 case 1:
 
-                    if (price >= BuyStat.LEVEL_TWO_PRICE)
+                    if (balance >= BuyStat.LEVEL_TWO_PRICE)
                     {
                         BoughtStat(currentLevel, BuyStat.LEVEL_TWO_PRICE);
                     }
@@ -76,7 +76,7 @@ namespace ALRITRA.Engine.Gfx
 
                 case 2:
 
-                    if (price >= BuyStat.LEVEL_THREE_PRICE)
+                    if (balance >= BuyStat.LEVEL_THREE_PRICE)
                     {
                         BoughtStat(currentLevel, BuyStat.LEVEL_THREE_PRICE);
                     }
@@ -93,16 +93,16 @@ namespace ALRITRA.Engine.Gfx
 
         }
 
-        private void BoughtStat(byte stat, int price)
+        private void BoughtStat(byte level, int price)
         {
             // increment the stat level up to 3
-            ++stat;
+            ++level;
 
             // remove the currency for the price of this stat
             PlayerManager.Instance.GetInventory().RemoveCurrency(Inventory.Currencies.Standard, price);
 
             // set new stat level
-            PlayerManager.Instance.SelectedCharacterStats.SetStatLevel(thisStat, stat);
+            PlayerManager.Instance.SelectedCharacterStats.SetStatLevel(thisStat, level);
 
             // play sound
             AudioManager.Instance.PlaySound(AudioManager.SoundFiles.SFX_Purchase);

@@ -22,17 +22,17 @@ namespace ALRITRA.Engine.Gfx
 			bool characterIsUnlocked = PlayerManager.Instance.SelectedCharacterStats.IsUnlocked;
 			byte boughtFirstTime = DragStatRoll.FirstTimePlayer;
 			byte selCharacter = (byte)PlayerManager.Instance.SelectedCharacter;
-			bool firstTimePlayer = true;
+			bool showButton = true;
 			
 			if (!characterIsUnlocked)
 			{
-				firstTimePlayer = false;
+				showButton = false;
 			}
 			
 			// Hiding both the renderer and the collider keeps a locked character's button from
 			// being seen or clicked.
-			renderer.enabled = collider.enabled = firstTimePlayer;
-			runText.gameObject.SetActive( firstTimePlayer );
+			renderer.enabled = collider.enabled = showButton;
+			runText.gameObject.SetActive( showButton );
 		}
 		
 		public void EnableText()

@@ -180,12 +180,12 @@ namespace ALRITRA.Engine.Gfx
 			else if (LocalizationManager.Instance.CurrentLanguage == Languages.Japanese || LocalizationManager.Instance.CurrentLanguage == Languages.Korean)
 			{
 				fontSheet.mainTexture = LocalizationManager.Instance.GetFonttexture(FontTypes.Eastern);
-				languageScaling = scale * (float)2;
+				languageScaling = scale * 2f;
 			}
             else
             {
 				fontSheet.mainTexture = LocalizationManager.Instance.GetFonttexture(FontTypes.International);
-				languageScaling = scale * (float)2;
+				languageScaling = scale * 2f;
             }
 
             // Re-renders the text it last drew, so a language switch updates the string in place.
@@ -210,10 +210,10 @@ namespace ALRITRA.Engine.Gfx
             this.additionalText = additionalText;
             // offset position to accommodate text alignment
             // get scaling factor if we need to
-			float uns;
+			float unscaledWidth;
             // Each call starts from the language's scale, so repeated calls do not shrink further.
             // For example, 2 shrunk to fit by 0.5 gives 1, and the next call starts from 2 again.
-            additionalScaling = DetermineScaling(fullString, languageScaling, out uns);
+            additionalScaling = DetermineScaling(fullString, languageScaling, out unscaledWidth);
 
             float height = GetStringHeight(fullString);
 
@@ -229,11 +229,11 @@ namespace ALRITRA.Engine.Gfx
             if ((alignment & TextRenderer.AlignCenterH) != 0)
             {
                 // Uses the unscaled width; the result is scaled below.
-                xOffset = -uns / 2f;
+                xOffset = -unscaledWidth / 2f;
             }
             else if ((alignment & TextRenderer.AlignRight) != 0)
             {
-                xOffset = -uns;
+                xOffset = -unscaledWidth;
             }
             else
             {
@@ -276,7 +276,7 @@ namespace ALRITRA.Engine.Gfx
                     Debug.LogWarning(((char)index) + " not in font... int code is: " + index);
                     // The missing character is looked up as key 32, the space. It throws if the
                     // font also lacks 32.
-                    index = TextRenderer.AlignCenterV;
+                    index = 32;
                 }
 
                 // get current character info
@@ -365,7 +365,7 @@ namespace ALRITRA.Engine.Gfx
 				if (!fontLetters.ContainsKey(index))
 				{
 					Debug.LogWarning(((char)index) + " not in font... int code is: " + index);
-					index = TextRenderer.AlignCenterV;
+					index = 32;
 				}
 				
 				// get current character info
@@ -396,7 +396,7 @@ namespace ALRITRA.Engine.Gfx
 				if (!fontLetters.ContainsKey(index))
 				{
 					Debug.LogWarning(((char)index) + " not in font... int code is: " + index);
-					index = TextRenderer.AlignCenterV;
+					index = 32;
 				}
 				
 				// get current character info

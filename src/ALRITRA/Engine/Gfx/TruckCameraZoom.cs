@@ -187,7 +187,7 @@ namespace ALRITRA.Engine.Gfx
             splatRevealCtr = SPLAT_REVEAL_TIME;
             // The reveal is applied at once with t = 0, giving a scale of zero, so the splat does
             // not flash at full size.
-            UpdateTrackSplatReveal();
+            UpdateTruckSplatReveal();
         }
 
         public void Update()
@@ -211,10 +211,10 @@ namespace ALRITRA.Engine.Gfx
                 splatRevealCtr = 0.0f;
             }
 
-            UpdateTrackSplatReveal();
+            UpdateTruckSplatReveal();
         }
 
-        private void UpdateTrackSplatReveal()
+        private void UpdateTruckSplatReveal()
         {
             float t = GetTruckSplatRevealT();
             truckSplat.transform.localScale = truckSplatOriginalScale * MathFx.Berp(0.0f, 1f, t);

@@ -12,7 +12,7 @@ namespace ALRITRA.Engine.Gfx
         private Vector3 originPosition;
         private TruckCameraZoom truckCamZoom;
 
-        private float doubleTransitionSpeed;
+        private float fastTransitionSpeed;
         private float normalTransitionSpeed;
 
 
@@ -34,7 +34,7 @@ namespace ALRITRA.Engine.Gfx
             midPosition.Set(midPosition.x, transform.position.y, GUIConstants.Z_TruckBG);
 
             // The factor is 3, not 2. For example, a transitionSpeed of 0.1 gives 0.3 per step.
-            doubleTransitionSpeed = transitionSpeed * 3f;
+            fastTransitionSpeed = transitionSpeed * 3f;
 
             for (int i = 0; i < transform.childCount; i++)
             {
@@ -58,11 +58,11 @@ namespace ALRITRA.Engine.Gfx
             // transitions run at the normal speed.
             if (PlayerActions.Instance.PausedGame)
             {
-                transitionSpeed = doubleTransitionSpeed;
+                transitionSpeed = fastTransitionSpeed;
             }
             else if (PlayerActions.Instance.IsDeadAndFinishedAnimation)
             {
-                transitionSpeed = doubleTransitionSpeed;
+                transitionSpeed = fastTransitionSpeed;
             }
             else
             {

@@ -180,7 +180,7 @@ namespace ALRITRA.Engine.Player
                 writer.Write((byte)0);//selectedcharacter
                 writer.Write((long)0);//highscore
                 writer.Write(System.DateTime.Now.DayOfYear);
-                writer.Write((byte)1);//english
+                writer.Write((byte)ALRITRA.Engine.Localization.Languages.English);//english
                 writer.Write(0);//no orcoins
                 writer.Write(0);//no qrcoins
                 writer.Write((byte)0);//not first time player
