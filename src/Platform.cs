@@ -94,8 +94,8 @@ public class Platform : SpawnObject {
 
 		if(doPlatformStart) {
 			//work with the mesh
-			int num = Random.Range(0, 2);
-			mesh.SetSize(5f/15f, num/2f, 5f/15f, num);
+			int repeatM = Random.Range(0, 2);
+			mesh.SetSize(5f/15f, repeatM/2f, 5f/15f, repeatM);
 			span = mesh.GetTotalSize();
 			mesh.RefreshPieceTextures();
 		}

@@ -111,8 +111,8 @@ public class PlatformBatch
 	{
 		// The int overload of Random.Range excludes the max, so the index always stays within
 		// formationList.
-		int num = Random.Range(0, formationList.Length);
-		PlatformFormationType platformFormationType = formationList[num];
+		int index = Random.Range(0, formationList.Length);
+		PlatformFormationType platformFormationType = formationList[index];
 		SpawnFormation(platformFormationType, pos, spanW);
 		return platformFormationType;
 	}
@@ -169,14 +169,14 @@ public class PlatformBatch
 
 	private void SpawnPlatformBesidePlatform(Vector3 pos, float spanW)
 	{
-		SpawnEngine instance = SpawnEngine.Instance;
-		instance.SpawnPlatform(Vector3.zero, true);
+		SpawnEngine spawnEngine = SpawnEngine.Instance;
+		spawnEngine.SpawnPlatform(Vector3.zero, true);
 	}
 
 	private void SpawnPlatformWithJump(Vector3 pos, float spanW)
 	{
-		SpawnEngine instance = SpawnEngine.Instance;
-		instance.SpawnPlatform(new Vector3(0.8f, 0f, 0f), true);
+		SpawnEngine spawnEngine = SpawnEngine.Instance;
+		spawnEngine.SpawnPlatform(new Vector3(STANDARD_JUMP_GAP_W, 0f, 0f), true);
 	}
 
 	private void SpawnPlatformRightAir(Vector3 pos, float spanW)
@@ -189,7 +189,7 @@ public class PlatformBatch
 	{
 		SpawnEngine spawnEngine = SpawnEngine.Instance;
 		SpawnAirEnemy(spawnEngine, Vector3.zero, true);
-		spawnEngine.SpawnPlatform(new Vector3(0.8f, 0f, 0f), true);
+		spawnEngine.SpawnPlatform(new Vector3(STANDARD_JUMP_GAP_W, 0f, 0f), true);
 		SpawnAirEnemy(spawnEngine, Vector3.zero, true);
 	}
 
@@ -253,46 +253,43 @@ public class PlatformBatch
 			Vector3 position = platform.transform.position;
 			position.z = 0f;
 			// Half the span puts the coin column at the platform's centre.
-			float num = platform.GetPlatformSpan() / 2f;
+			float halfSpan = platform.GetPlatformSpan() / 2f;
 			// The five-coin column from 0.43 to 0.95 (steps of 0.13) plus the side pairs at 0.82
 			// (±0.13) and 0.69 (±0.26) form one fixed shape; keep the 0.13 spacing if you move any
 			// coin.
-			spawnEngine.SpawnCoin(position + new Vector3(num, 0.43f, 0f));
-			spawnEngine.SpawnCoin(position + new Vector3(num, 0.56f, 0f));
-			spawnEngine.SpawnCoin(position + new Vector3(num, 0.69f, 0f));
-			spawnEngine.SpawnCoin(position + new Vector3(num, 0.82f, 0f));
-			spawnEngine.SpawnCoin(position + new Vector3(num, 0.95f, 0f));
-			spawnEngine.SpawnCoin(position + new Vector3(num - 0.13f, 0.82f, 0f));
-			spawnEngine.SpawnCoin(position + new Vector3(num + 0.13f, 0.82f, 0f));
-			spawnEngine.SpawnCoin(position + new Vector3(num - 0.26f, 0.69f, 0f));
-			spawnEngine.SpawnCoin(position + new Vector3(num + 0.26f, 0.69f, 0f));
+			spawnEngine.SpawnCoin(position + new Vector3(halfSpan, 0.43f, 0f));
+			spawnEngine.SpawnCoin(position + new Vector3(halfSpan, 0.56f, 0f));
+			spawnEngine.SpawnCoin(position + new Vector3(halfSpan, 0.69f, 0f));
+			spawnEngine.SpawnCoin(position + new Vector3(halfSpan, 0.82f, 0f));
+			spawnEngine.SpawnCoin(position + new Vector3(halfSpan, 0.95f, 0f));
+			spawnEngine.SpawnCoin(position + new Vector3(halfSpan - 0.13f, 0.82f, 0f));
+			spawnEngine.SpawnCoin(position + new Vector3(halfSpan + 0.13f, 0.82f, 0f));
+			spawnEngine.SpawnCoin(position + new Vector3(halfSpan - 0.26f, 0.69f, 0f));
+			spawnEngine.SpawnCoin(position + new Vector3(halfSpan + 0.26f, 0.69f, 0f));
 			Vector3 pos2 = position;
-			// The 0.5 gap matches HIGH_PLATFORM_INTRO_SPAN, and the raise from
-			// GetHighPlatformOffset(1) is 1.5, matching HIGH_PLATFORM_OFFSET_Y.
-			pos2.x += 0.5f + platform.GetPlatformSpan();
-			Platform platform2 = spawnEngine.SpawnPlatform(pos2 + GetHighPlatformOffset(1));
-			if (platform2 != null)
+			pos2.x += HIGH_PLATFORM_INTRO_SPAN + platform.GetPlatformSpan();
+			Platform cloudPlatform = spawnEngine.SpawnPlatform(pos2 + GetHighPlatformOffset(1));
+			if (cloudPlatform != null)
 			{
-				platform2.InitStandardSize(3f);
-				platform2.HighPlatform = true;
-				platform2.SetVisualType(Platform.VisualType.Cloud);
-				Vector3 position2 = platform2.transform.position;
-				position2.z = 0f;
-				float platformSpan = platform2.GetPlatformSpan();
-				Vector3 vector = position2;
+				cloudPlatform.InitStandardSize(HIGH_PLATFORM_LENGTH);
+				cloudPlatform.HighPlatform = true;
+				cloudPlatform.SetVisualType(Platform.VisualType.Cloud);
+				Vector3 coinPos = cloudPlatform.transform.position;
+				coinPos.z = 0f;
+				float platformSpan = cloudPlatform.GetPlatformSpan();
 				// Coin columns every 0.13 across the whole span, four rows high (0.3 to 0.69). For
 				// a span of 3 that is about 24 columns, or 96 coins, and float accumulation can
 				// shift the last column.
-				for (float x = vector.x + platformSpan; vector.x < x; vector.x += 0.13f)
+				for (float x = coinPos.x + platformSpan; coinPos.x < x; coinPos.x += CoinBatch.COIN_SPACING_X)
 				{
-					for (int i = 0; i < 4; i++)
+					for (int i = 0; i < HIGH_PLATFORM_VERTICAL_COIN_COUNT; i++)
 					{
-						spawnEngine.SpawnCoin(vector + new Vector3(0f, 0.3f + (float)i * 0.13f, 0f));
+						spawnEngine.SpawnCoin(coinPos + new Vector3(0f, 0.3f + i * CoinBatch.COIN_SPACING_Y, 0f));
 					}
 				}
 				// Extends the track by the gap plus the cloud length so the next spawn does not
 				// overlap it.
-				SpawnEngine.Instance.AddMaxTrackSpawnSpan(0.5f + platformSpan);
+				SpawnEngine.Instance.AddMaxTrackSpawnSpan(HIGH_PLATFORM_INTRO_SPAN + platformSpan);
 			}
 		}
 		Platform.ShouldSpawnExtensions = shouldSpawnExtensions;
@@ -310,11 +307,10 @@ public class PlatformBatch
 			FlightPickup flightPickup = spawnEngine.SpawnFlightPowerupPickup(topCoinOffset);
 			if (flightPickup != null)
 			{
-				spawnEngine.AddMaxTrackSpawnSpan(1.5f);
+				spawnEngine.AddMaxTrackSpawnSpan(FLIGHT_COIN_WAVE_INTRO_SPAN);
 				// The coin wave is placed only when the flight pickup spawned, starting 0.5 above
-				// the pickup height. The 1.5 and 6 match FLIGHT_COIN_WAVE_INTRO_SPAN and
-				// FLIGHT_COIN_WAVE_SPAN.
-				spawnEngine.SpawnCoinWave(6f, new Vector3(0f, topCoinOffset.y + 0.5f, 0f));
+				// the pickup height.
+				spawnEngine.SpawnCoinWave(FLIGHT_COIN_WAVE_SPAN, new Vector3(0f, topCoinOffset.y + 0.5f, 0f));
 			}
 		}
 		Platform.ShouldSpawnExtensions = shouldSpawnExtensions;
@@ -322,73 +318,73 @@ public class PlatformBatch
 
 	private void SpawnPlatformMagnetPrefab1(Vector3 pos, float spanW)
 	{
-		SpawnEngine instance = SpawnEngine.Instance;
+		SpawnEngine spawnEngine = SpawnEngine.Instance;
 		bool shouldSpawnExtensions = Platform.ShouldSpawnExtensions;
 		Platform.ShouldSpawnExtensions = false;
 		// The raised platform starts one jump gap (0.8) ahead and 0.75 up.
-		Vector3 pos2 = pos + new Vector3(0.8f, 0f, 0f);
+		Vector3 pos2 = pos + new Vector3(STANDARD_JUMP_GAP_W, 0f, 0f);
 		pos2.y += 0.75f;
-		Platform platform = instance.SpawnPlatform(pos2);
+		Platform platform = spawnEngine.SpawnPlatform(pos2);
 		if (platform != null)
 		{
 			platform.InitSize(0.33333334f, 5.3333335f, 0.33333334f, 5.3333335f);
 			Vector3 pos3 = platform.GetTopCoinOffset(Platform.TopOffsetSide.Left) + new Vector3(0.9f, 0f, 0f);
-			instance.SpawnMagnetPowerupPickup(pos3);
+			spawnEngine.SpawnMagnetPowerupPickup(pos3);
 		}
 		// Back down to pos.y and a further 0.5 ahead, so the lower platform starts 1.3 past pos.
 		pos2.y += -0.75f;
 		pos2.x += 0.5f;
-		Platform platform2 = instance.SpawnPlatform(pos2);
-		if (platform2 != null)
+		Platform lowerPlatform = spawnEngine.SpawnPlatform(pos2);
+		if (lowerPlatform != null)
 		{
-			platform2.InitSize(0.33333334f, 4.3333335f, 0.33333334f, 4.3333335f);
-			Vector3 topCoinOffset = platform2.GetTopCoinOffset(Platform.TopOffsetSide.Left);
+			lowerPlatform.InitSize(0.33333334f, 4.3333335f, 0.33333334f, 4.3333335f);
+			Vector3 topCoinOffset = lowerPlatform.GetTopCoinOffset(Platform.TopOffsetSide.Left);
 			topCoinOffset.x += 0.8333334f;
 			// The coin line starts 0.83 in and stops 0.5 before the 4.33 length. That covers about
 			// 3.83 in 0.13 steps, roughly 30 coins.
-			for (float x = topCoinOffset.x + 4.3333335f - 0.5f; topCoinOffset.x < x; topCoinOffset.x += 0.13f)
+			for (float x = topCoinOffset.x + 4.3333335f - 0.5f; topCoinOffset.x < x; topCoinOffset.x += CoinBatch.COIN_SPACING_X)
 			{
-				instance.SpawnCoin(topCoinOffset);
+				spawnEngine.SpawnCoin(topCoinOffset);
 			}
-			Vector3 position = platform2.transform.position;
+			Vector3 position = lowerPlatform.transform.position;
 			position.z = 0f;
-			instance.SpawnGroundEnemy(position + new Vector3(0.2f, 0.4f, 0f), false, true);
+			spawnEngine.SpawnGroundEnemy(position + new Vector3(0.2f, 0.4f, 0f), false, true);
 			// Ground enemies stand 0.2 in from each end of the lower platform.
-			instance.SpawnGroundEnemy(position + new Vector3(platform2.GetPlatformSpan() - 0.2f, 0.4f, 0f), false, true);
+			spawnEngine.SpawnGroundEnemy(position + new Vector3(lowerPlatform.GetPlatformSpan() - 0.2f, 0.4f, 0f), false, true);
 		}
 		// This span is added whether or not either platform spawned.
-		instance.AddMaxTrackSpawnSpan(7.6000004f);
+		spawnEngine.AddMaxTrackSpawnSpan(7.6000004f);
 		Platform.ShouldSpawnExtensions = shouldSpawnExtensions;
 	}
 
 	private void SpawnPlatformCrushPrefab1(Vector3 pos, float spanW)
 	{
-		SpawnEngine instance = SpawnEngine.Instance;
+		SpawnEngine spawnEngine = SpawnEngine.Instance;
 		bool shouldSpawnExtensions = Platform.ShouldSpawnExtensions;
 		Platform.ShouldSpawnExtensions = false;
-		int num = 3;
+		int coinsPerStack = 3;
 		Vector3 pos2 = pos + new Vector3(0.7f, 0f, 0f);
-		Platform platform = instance.SpawnPlatform(pos2);
+		Platform platform = spawnEngine.SpawnPlatform(pos2);
 		if (platform != null)
 		{
 			platform.InitSize(0.33333334f, 5.1333337f, 0.33333334f, 5.1333337f);
 			Vector3 position = platform.transform.position;
 			position.z = 0f;
 			Vector3 pos3 = platform.GetTopCoinOffset(Platform.TopOffsetSide.Left) + new Vector3(0.4f, 0f, 0f);
-			instance.SpawnCrushPowerupPickup(pos3);
-			Vector3 vector = position + new Vector3(1.3f, 0f, 0f);
+			spawnEngine.SpawnCrushPowerupPickup(pos3);
+			Vector3 enemyPos = position + new Vector3(1.3f, 0f, 0f);
 			// Enemies start 1.3 past the platform and repeat every 0.8 over 4.63, at offsets 0 to
-			// 4.0, which gives six. Each gets a stack of num coins 0.4 to its right.
-			for (float x = vector.x + 5.1333337f - 0.5f; vector.x < x; vector.x += 0.8f)
+			// 4.0, which gives six. Each gets a stack of coinsPerStack coins 0.4 to its right.
+			for (float x = enemyPos.x + 5.1333337f - 0.5f; enemyPos.x < x; enemyPos.x += 0.8f)
 			{
-				instance.SpawnRandomEnemyNoAir(vector + new Vector3(0f, 0.4f, 0f), false, true);
-				for (int i = 0; (float)i < (float)num; i++)
+				spawnEngine.SpawnRandomEnemyNoAir(enemyPos + new Vector3(0f, 0.4f, 0f), false, true);
+				for (int i = 0; i < coinsPerStack; i++)
 				{
-					instance.SpawnCoin(vector + new Vector3(0.4f, 0.3f + (float)i * 0.13f, 0f));
+					spawnEngine.SpawnCoin(enemyPos + new Vector3(0.4f, 0.3f + i * CoinBatch.COIN_SPACING_Y, 0f));
 				}
 			}
 			// Unlike the magnet layout, the span is added only when the platform spawned.
-			instance.AddMaxTrackSpawnSpan(7.2000003f);
+			spawnEngine.AddMaxTrackSpawnSpan(7.2000003f);
 		}
 		Platform.ShouldSpawnExtensions = shouldSpawnExtensions;
 	}
@@ -396,12 +392,12 @@ public class PlatformBatch
 	private Vector3 GetEnemyStairOffset(int stepNumber)
 	{
 		// Each step raises by 0.25 (ENEMY_STAIR_STEP_OFFSET_Y), so step 3 is 0.75 up.
-		return new Vector3(0f, 0.25f * (float)stepNumber, 0f);
+		return new Vector3(0f, ENEMY_STAIR_STEP_OFFSET_Y * stepNumber, 0f);
 	}
 
 	private Vector3 GetHighPlatformOffset(int stepNumber)
 	{
-		return new Vector3(0f, 1.5f * (float)stepNumber, 0f);
+		return new Vector3(0f, HIGH_PLATFORM_OFFSET_Y * stepNumber, 0f);
 	}
 
 	public BaseEnemy SpawnAirEnemy(SpawnEngine spawnEngine, Vector3 pos, bool onTrack, bool force)

@@ -603,7 +603,7 @@ public class PlayerActions : MonoBehaviour
 					float offsetY = pos.y - playerLowestPosY;
 					
 					// get the tallest platform part
-					PlatformMeshMaker meshMaker = platform.GetMeshMaker() as PlatformMeshMaker;
+					PlatformMeshMaker meshMaker = platform.GetMeshMaker();
 					// A center above the platform origin means the player is on top. A center
 					// below means the player hit the underside, where only upward speed is
 					// cancelled and no landing happens. An exactly equal center does neither.
