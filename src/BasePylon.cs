@@ -126,10 +126,10 @@ public class BasePylon : SpawnObject
     	Vector3[] normals = new Vector3[]{new Vector3(0,0,-1), new Vector3(0,0,-1), new Vector3(0,0,-1), new Vector3(0,0,-1)};
     	int[] triangles = new int[]{0,1,2,2,1,3};
         
-		GameObject vertexRelevant = new GameObject();
-		vertexRelevant.AddComponent(typeof(MeshFilter));
-		vertexRelevant.AddComponent(typeof(MeshRenderer));
-		MeshFilter mf = vertexRelevant.GetComponent<MeshFilter>();
+		GameObject quad = new GameObject();
+		quad.AddComponent(typeof(MeshFilter));
+		quad.AddComponent(typeof(MeshRenderer));
+		MeshFilter mf = quad.GetComponent<MeshFilter>();
 		
 		mf.mesh = mesh;
         mesh.vertices = vertices;
@@ -137,8 +137,8 @@ public class BasePylon : SpawnObject
         mesh.triangles = triangles;
         mesh.normals = normals;
 
-		vertexRelevant.name = "q"; //for "quad"
-		vertexRelevant.renderer.enabled = false;
-		vertexRelevant.transform.parent = this.gameObject.transform;
+		quad.name = "q"; //for "quad"
+		quad.renderer.enabled = false;
+		quad.transform.parent = this.gameObject.transform;
 	}
 }

@@ -95,10 +95,10 @@ public class BonusCoin : Coin
       // Viewport x of 0.9 marks the right-hand edge zone; once the coin's x passes it the icon is
       // switched off for the rest of this spawn.
       Vector3 safeZoneWorldPosition = Camera.main.ViewportToWorldPoint(new Vector3(0.9f, 0, 0));
-      float pixelX = safeZoneWorldPosition.x;
+      float safeZoneX = safeZoneWorldPosition.x;
       // Offset from coin to that edge, divided by the coin's scale so the child icon is placed in
       // the coin's local space.
-      localPosition.x = (pixelX - localPosition.x) / gameObject.transform.localScale.x;
+      localPosition.x = (safeZoneX - localPosition.x) / gameObject.transform.localScale.x;
 
       // Positive means the coin is now left of the edge zone, so the icon is no longer needed.
       if (localPosition.x > 0)

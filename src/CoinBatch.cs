@@ -154,23 +154,23 @@ public partial class CoinBatch
         Vector3 actualPos = pos + offset;
 
         se.SpawnCoin(actualPos);
-        actualPos.y += COIN_SPACING_X;
+        actualPos.y += COIN_SPACING_Y;
         se.SpawnCoin(actualPos);
-        actualPos.y += COIN_SPACING_X;
+        actualPos.y += COIN_SPACING_Y;
         se.SpawnCoin(actualPos);
 
         actualPos = pos + offset;
         actualPos.x -= COIN_SPACING_X;
-        actualPos.y += COIN_SPACING_X * 0.5f;
+        actualPos.y += COIN_SPACING_Y * 0.5f;
         se.SpawnCoin(actualPos);
-        actualPos.y += COIN_SPACING_X;
+        actualPos.y += COIN_SPACING_Y;
         se.SpawnCoin(actualPos);
 
         actualPos = pos + offset;
         actualPos.x += COIN_SPACING_X;
-        actualPos.y += COIN_SPACING_X * 0.5f;
+        actualPos.y += COIN_SPACING_Y * 0.5f;
         se.SpawnCoin(actualPos);
-        actualPos.y += COIN_SPACING_X;
+        actualPos.y += COIN_SPACING_Y;
         se.SpawnCoin(actualPos);
     }
     public void SpawnParabolaHalfRight(Vector3 pos, float spanW)

@@ -563,13 +563,13 @@ public class GameParticleEngine : ParticleEngine
 		} // end for
 
 		//add score popup
-		int cointsCollected = SpawnEngine.Instance.GetRareCoinsCollected() + 1;
+		int coinsCollected = SpawnEngine.Instance.GetRareCoinsCollected() + 1;
 
 		// Only counts 1 to 5 have digit sprites; any other count shows the star burst with no
 		// number.
-		if (cointsCollected >= 1 && cointsCollected <= 5) {
+		if (coinsCollected >= 1 && coinsCollected <= 5) {
 
-			int infoId = digitId[cointsCollected - 1];
+			int infoId = digitId[coinsCollected - 1];
 
 			int particleId = CreateParticle(infoId, 1.2f, position);
 			
@@ -621,7 +621,7 @@ public class GameParticleEngine : ParticleEngine
 
 		} // end for
 
-		for (int cloudTimer = 0; cloudTimer < 3; cloudTimer++) {
+		for (int cloudItr = 0; cloudItr < 3; cloudItr++) {
 			AddSimpleUpwardTravel(GetRandomParticle3(cloud1Id,cloud2Id,cloud3Id),position);
 		} // end for
 		

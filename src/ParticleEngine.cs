@@ -58,9 +58,7 @@ public class Particle {
 	public bool destroy;
 
 	public void InitByEngine(ParticleEngine engine) {
-		// Four slots, matching EFFECT_COUNT_PER_PARTICLE and the hard-coded limits in AddEffect
-		// and GetEffectData.
-		effectData = new EffectData[4];
+		effectData = new EffectData[EFFECT_COUNT_PER_PARTICLE];
 		for(int i = 0; i < effectData.Length; ++i) {
 			effectData[i] = new EffectData();
 		}
@@ -146,7 +144,7 @@ public class Particle {
 	/// zero whenever the particle is reused.
 	/// </summary>
 	public int AddEffect(ParticleEffect effect) {
-		if(effectCount < 4) {
+		if(effectCount < EFFECT_COUNT_PER_PARTICLE) {
 			EffectData d = effectData[effectCount++];
 			d.Init(effect);
 			return effectCount;
@@ -155,7 +153,7 @@ public class Particle {
 	}
 
 	public EffectData GetEffectData(int effectId){ 
-		if(effectId == 0 || effectId > 4) return null;
+		if(effectId == 0 || effectId > EFFECT_COUNT_PER_PARTICLE) return null;
 		return effectData[effectId - 1];
 	}
 
@@ -431,7 +429,7 @@ public int CreateParticle(int infoId, float lifeTime, Vector3 position, Quaterni
 		// afterwards in Unity gives the renderer its own material instance, which is then given
 		// the unlit shader; the instance the slot's last particle made is destroyed first.
 		Object.Destroy(p.quad.renderer.material);
-		p.quad.renderer.material = particleSheet as Material;
+		p.quad.renderer.material = particleSheet;
 		p.quad.renderer.material.shader = Shader.Find("Unlit/UnlitAlphaDiffuse");
 		p.UniformScale = 1f;
 
@@ -599,9 +597,7 @@ public static void TickFadeEffect(Particle particle, EffectData data, float t) {
 }
 
 public static void TickScaleEffect(Particle particle, EffectData data, float t) {
-	// The indices used here have the same values as VAR_SCALE_START_SCALE and VAR_SCALE_END_SCALE,
-	// 0 and 1.
-	float scale = Mathf.Lerp(data.valueFloat[VAR_TRANSLATE_X0], data.valueFloat[VAR_TRANSLATE_Y0], t);
+	float scale = Mathf.Lerp(data.valueFloat[VAR_SCALE_START_SCALE], data.valueFloat[VAR_SCALE_END_SCALE], t);
 	particle.wrapper.transform.localScale = new Vector3(scale, scale, 1);
 }
 

@@ -88,8 +88,8 @@ public class PremiumCoin : Coin
             //determine whether to show the alert icon
             
             Vector3 alertIconPosition = gameObject.transform.localPosition;
-            Vector3 t1 = Camera.main.ViewportToWorldPoint(new Vector3(0.9f, 0, 0));
-            float viewEnd = t1.x;
+            Vector3 viewEndPoint = Camera.main.ViewportToWorldPoint(new Vector3(0.9f, 0, 0));
+            float viewEnd = viewEndPoint.x;
             
             // The distance from the coin to 90% of the viewport width, divided by the coin's scale
             // so it is in the coin's local units.

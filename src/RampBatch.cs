@@ -58,8 +58,8 @@ public class RampBatch
         return SpawnFormation(formation, source);    
     }
 
-    public float SpawnFormation(RampFormationType pft, Platform source) {
-        switch(pft){
+    public float SpawnFormation(RampFormationType formationType, Platform source) {
+        switch(formationType){
             case RampFormationType.Attack1Top:
                 return SpawnRampAttack1Top(source);
             case RampFormationType.Attack2:

@@ -73,7 +73,7 @@ public class RandomDailyCharacter : MonoBehaviour
 	private void ObtainLockedCharacters()
 	{
 		bool status;
-		System.Collections.Generic.List<byte> unlockedCharacters = new System.Collections.Generic.List<byte>();//characters still locked, rebuilt every daily deal
+		System.Collections.Generic.List<byte> lockedCharacters = new System.Collections.Generic.List<byte>();//characters still locked, rebuilt every daily deal
 
 		// The byte counter starts at 1, so enum value 0 is never a candidate. The enum must keep
 		// fewer than 256 names for the byte to reach the end.
@@ -95,23 +95,23 @@ public class RandomDailyCharacter : MonoBehaviour
 
 			if(!status)
 			{
-				unlockedCharacters.Add(i);
+				lockedCharacters.Add(i);
 
 			}
 		}
 			// With no locked characters, randomID keeps its previous value and no button is
 			// switched here.
-			if(unlockedCharacters.Count <= 0)
+			if(lockedCharacters.Count <= 0)
 				return;
 
 			// The integer Random.Range excludes the upper bound. For example, Count 3 yields 0, 1
 			// or 2.
-			int IDToUnlock = Random.Range(0,unlockedCharacters.Count);//Picks one of the indices of unlockedCharacters
+			int pickedIndex = Random.Range(0,lockedCharacters.Count);//Picks one of the indices of lockedCharacters
 
-			randomID = (CharacterStats.CharacterIDs) unlockedCharacters[IDToUnlock];//Finally, we've got our random enum.
+			randomID = (CharacterStats.CharacterIDs) lockedCharacters[pickedIndex];//Finally, we've got our random enum.
 
-			unlockedCharacters.Clear();
-			unlockedCharacters = null;
+			lockedCharacters.Clear();
+			lockedCharacters = null;
 	}
 
 	/// <summary>

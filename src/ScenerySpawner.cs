@@ -131,11 +131,10 @@ public class ScenerySpawner : MonoBehaviour
 	{
 		if (SpawnManager.Instance != null)
 		{
-			// Tracks 3, 4 and 5 must match the numbers used in Repopulate.
-			SpawnOnTrack(3, backgroundTrack);
+			SpawnOnTrack(SpawnEngine.TRACK_NUM_SCENERY_BACKGROUND, backgroundTrack);
 			if(!SpawnManager.Instance.IsPipeTransitionQueued())//Prevents foreground objects from spawning prematurely
-				SpawnOnTrack(4, foregroundTrack);
-			SpawnOnTrack(5, farBackgroundTrack);
+				SpawnOnTrack(SpawnEngine.TRACK_NUM_SCENERY_FOREGROUND, foregroundTrack);
+			SpawnOnTrack(SpawnEngine.TRACK_NUM_SCENERY_FAR_BACKGROUND, farBackgroundTrack);
 		}
 	}
 	
@@ -204,9 +203,9 @@ public class ScenerySpawner : MonoBehaviour
 			return;
 		}
 		
-		RewindTrack(3, backgroundTrack);
-		RewindTrack(4, foregroundTrack);
-		RewindTrack(5, farBackgroundTrack);
+		RewindTrack(SpawnEngine.TRACK_NUM_SCENERY_BACKGROUND, backgroundTrack);
+		RewindTrack(SpawnEngine.TRACK_NUM_SCENERY_FOREGROUND, foregroundTrack);
+		RewindTrack(SpawnEngine.TRACK_NUM_SCENERY_FAR_BACKGROUND, farBackgroundTrack);
 	}
 	
 	private void RewindTrack(int trackNum, SceneryTrack sceneryTrack)

@@ -997,19 +997,19 @@ public class SpawnEngine : MonoBehaviour {
 		// Integer Random.Range excludes the upper bound, giving air, bounce and ground a third
 		// each.
 		int enemyType = Random.Range(0, 3);
-		GameObject enemy;
+		GameObject enemyPool;
 		if( enemyType == 0 ) {
-			enemy = _airEnemyPool;
+			enemyPool = _airEnemyPool;
 		}
 		else if( enemyType == 1 )  {
-			enemy = _bounceEnemyPool;
+			enemyPool = _bounceEnemyPool;
 		}
 		else {
-			enemy = _groundEnemyPool;
+			enemyPool = _groundEnemyPool;
 		}
 
 		AddEnemySpawnCounterBan();
-		return (BaseEnemy)this.SpawnFromPool(enemy, pos, onTrack);
+		return (BaseEnemy)this.SpawnFromPool(enemyPool, pos, onTrack);
 	}
 
 	public BaseEnemy SpawnRandomEnemy(Vector3 pos) {
@@ -1023,16 +1023,16 @@ public class SpawnEngine : MonoBehaviour {
 		}
 
 		int enemyType = Random.Range(0, 2);
-		GameObject enemy;
+		GameObject enemyPool;
 		if( enemyType == 0 ) {
-			enemy = _bounceEnemyPool;
+			enemyPool = _bounceEnemyPool;
 		}
 		else {
-			enemy = _groundEnemyPool;
+			enemyPool = _groundEnemyPool;
 		}
 
 		AddEnemySpawnCounterBan();
-		return (BaseEnemy)this.SpawnFromPool(enemy, pos, onTrack);
+		return (BaseEnemy)this.SpawnFromPool(enemyPool, pos, onTrack);
 	}
 
 	public BaseEnemy SpawnRandomEnemyNoAir(Vector3 pos) {

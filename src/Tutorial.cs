@@ -136,8 +136,8 @@ public class Tutorial : MonoBehaviour
             rightPanelShowing = false;
             lastPanelShowing = false;
             // There are no pieces to load
-            nextLeftPanel = InstructionIcon.Count;
-            nextRightPanel = InstructionIcon.Count;
+            nextLeftPanel = InstructionIconNone;
+            nextRightPanel = InstructionIconNone;
             // Disable the tutorial system by default
             showingTutorial = false;
             // InitPanelSizes reads the original frame and panel scales, so it must run before
@@ -253,8 +253,8 @@ public class Tutorial : MonoBehaviour
             // Update the flags
             exitTutorial = true;
             // The next slots are emptied before hiding, so finished slide-outs load nothing new.
-            SetNextLeftPanel(InstructionIcon.Count);
-            SetNextRightPanel(InstructionIcon.Count);
+            SetNextLeftPanel(InstructionIconNone);
+            SetNextRightPanel(InstructionIconNone);
             // Initiate the sliding of all panels
             HideLeftPanel();
             HideRightPanel();
@@ -270,8 +270,8 @@ public class Tutorial : MonoBehaviour
             // its last panel.
             return exitTutorial ||
                 (AreAllPanelsHidden() &&
-                nextLeftPanel == InstructionIcon.Count &&
-                nextRightPanel == InstructionIcon.Count);
+                nextLeftPanel == InstructionIconNone &&
+                nextRightPanel == InstructionIconNone);
         }
 
         /// <summary>
@@ -433,7 +433,7 @@ public class Tutorial : MonoBehaviour
             InstructionIcon nextPanelIcon = nextLeftPanel;
             bool nextPanelOtherSide = nextLeftPanelOtherSide;
             // Reset the next left panel
-            SetNextLeftPanel(InstructionIcon.Count);
+            SetNextLeftPanel(InstructionIconNone);
             // Load with the specified side
             if (nextPanelOtherSide)
             {
@@ -454,7 +454,7 @@ public class Tutorial : MonoBehaviour
             InstructionIcon nextPanelIcon = nextRightPanel;
             bool nextPanelOtherSide = nextRightPanelOtherSide;
             // Reset the next right panel
-            SetNextRightPanel(InstructionIcon.Count);
+            SetNextRightPanel(InstructionIconNone);
             // Load with the specified side
             if (nextPanelOtherSide)
             {
